@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Handlers receive a NetworkInfo object rather than a simple flag.
+/// </summary>
+public delegate void NewVerCallBack(NetworkInfo networkInfo);

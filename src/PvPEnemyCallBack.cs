@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Handlers receive a single PlayerInfo value.
+/// </summary>
+public delegate void PvPEnemyCallBack(PlayerInfo result);
