@@ -248,7 +248,7 @@ public class ActSkillSaveTimeUiCtrl : ActSkillItemUiCtrl
                     PopUpId.AutoSkillBuyPopUp,
                     new AutoSkillBuyPopUpData(_skillTime, _useCost, _actSkillType, SkillBuyCallBackResult =>
                         {
-                            if (SkillBuyCallBackResult == AutoSkillBuyPopUpCtrl.SkillBuyCallBackResult.BuyByCach)
+                            if (SkillBuyCallBackResult == SkillBuyCallBackResult.Cash)
                             {
                                 SkillUseProcess();
                             }

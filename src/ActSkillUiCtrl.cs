@@ -211,7 +211,7 @@ public class ActSkillUiCtrl : UiCtrl
         var dbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(actSkillId);
 
         // ActiveCharge skills use the one time button; every other type uses the timed button.
-        if (dbData.SkillType == ActSkillType.ActiveCharge)
+        if (dbData.SkillType == ActSkillType.FirePunch)
             return UiId.ActSkillOnceUi;
 
         return UiId.ActSkillSaveTimeUi;

@@ -59,7 +59,7 @@ public class AlbumCharUiCtrl : UiCtrl
 
             // Characters the player does not own show the Normal skin thumbnail. Owned ones show
             // their equipped skin.
-            CharSkin skin = ClCtrl.Instance.IsExistChar(_selectUi[i]._id) ? (CharSkin)ClCtrl.Instance.GetCharacter(_selectUi[i]._id).equipSkin : CharSkin.Normal;
+            CharSkin skin = ClCtrl.Instance.IsExistChar(_selectUi[i]._id) ? (CharSkin)ClCtrl.Instance.GetCharacter(_selectUi[i]._id).equipSkin : CharSkin.Base;
             _selectUi[i]._iconSp.spriteName = ViewFunc.GetCharThumbSpName(_selectUi[i]._id, skin, true);
             _selectUi[i]._iconSp.MakePixelPerfect();
             
@@ -190,7 +190,7 @@ public class AlbumCharUiCtrl : UiCtrl
         }
         else
         {
-            _charUi._skinSelectIdx = (int)CharSkin.Normal;
+            _charUi._skinSelectIdx = (int)CharSkin.Base;
         }
     }
 

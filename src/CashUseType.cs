@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The values run 0 to 16 by position; add new members at the end to keep the existing numbers.
+/// The values run 0 to 18 by position; add new members at the end to keep the existing numbers.
 /// </summary>
 public enum CashUseType
 {
@@ -22,4 +22,6 @@ public enum CashUseType
 	AutoGetRewardBoxUpgrade,
 	ChallengeTicketBuy,
 	PvPTicketBuy,
+	UseCharActSkillTVCashAdx1,
+	UseAutoSkillTVCashAdx1,
 }

@@ -192,7 +192,7 @@ public class ChallengeCharCtrl : MonoBehaviour
 
         if(dmgCtrl == null)
         {
-            var sfxId = atkType == AtkType.Normal ? SfxId.Normal_Dmg : SfxId.Critical_Dmg;
+            var sfxId = atkType == AtkType.Normal ? SfxId.Normal_Dmg : SfxId.Cri_Dmg;
             dmgCtrl = PrefabFunc.InstantiatePrefab(sfxId, _effectRoot).GetComponent<LabelCtrl>();
 
             list.Add(dmgCtrl);

@@ -141,7 +141,7 @@ public class ChallengeMainUiCtrl : UiCtrl
             // 팀명 정해주는 창을 띄운다.
             PopUpMgr.Instance.SendToPopUp(PopUpId.TeamNamePopUp, new TeamNamePopUpData(new PopUpResultCallBack((popUpResult) =>
             {
-                if(popUpResult == PopUpResult.OK)
+                if(popUpResult == PopUpResult.Confirm)
                 {
                     PvPModeChange();
                 }

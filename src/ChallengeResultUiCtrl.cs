@@ -100,7 +100,7 @@ public class ChallengeResultUiCtrl : UiCtrl
             // Uses the same size-minus-one layout lookup as the battle screen.
             charGo.transform.localPosition = _charPosInfo[charList.Count - 1]._charPos[i];
 
-            CharUiAnim animType = _uiData._result == Result.Win ? CharUiAnim.Standard01 : CharUiAnim.Lose01;
+            CharUiAnim animType = _uiData._result == Result.Win ? CharUiAnim.Win : CharUiAnim.Lose;
             CharUiCtrl charCtrl = charGo.AddComponent<CharUiCtrl>();
             charCtrl.Init();
             // The sorting order counts down from 10 by slot, so the first character gets 10.

@@ -211,8 +211,8 @@ public class ChallengeSelectUiCtrl : UiCtrl
 		StageType partyType = StageType.ChallengeStage;
 		// Stages past the player's current stage use the win look and earlier stages use the lose
 		// look.
-		partyType = ( stageId <= nowStageId ) ? partyType : StageType.ChallengeWinStage;
-		partyType = ( stageId >= nowStageId ) ? partyType : StageType.ChallengeLoseStage;
+		partyType = ( stageId <= nowStageId ) ? partyType : StageType.NextStage;
+		partyType = ( stageId >= nowStageId ) ? partyType : StageType.CompleteStage;
 		
 		// Stages from another area are left empty, so browsing stops at the area's edge.
 		if( stageData.area != selectStageData.area )

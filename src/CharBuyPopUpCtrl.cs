@@ -59,7 +59,7 @@ public class CharBuyPopUpCtrl : PopUpCtrl
             
             List<ExtraReward> list = new List<ExtraReward>();
             // extraValue 0 marks the base character, as opposed to a skin number.
-            list.Add(new ExtraReward { type = RewardType.Char, value = _popUpData._charId, extraValue = 0 });
+            list.Add(new ExtraReward { type = (int)RewardType.Char, value = _popUpData._charId, extraValue = 0 });
             string capId = CapDbMgr.GetCap("congratulation");
             PopUpMgr.Instance.SendToPopUp(PopUpId.RewardTakePopUp, new RewardTakePopUpData(capId, list));
             

@@ -62,7 +62,7 @@ public class CharSkinBuyPopUpCtrl : PopUpCtrl
             List<ExtraReward> list = new List<ExtraReward>();
             // extraValue carries the skin as an int, so the reward pop-up shows the skin, not the
             // base character.
-            list.Add(new ExtraReward { type = RewardType.Char, value = _popUpData._charId, extraValue = (int)_popUpData._buySkin });
+            list.Add(new ExtraReward { type = (int)RewardType.Char, value = _popUpData._charId, extraValue = (int)_popUpData._buySkin });
             string capId = CapDbMgr.GetCap("congratulation");
             PopUpMgr.Instance.SendToPopUp(PopUpId.RewardTakePopUp, new RewardTakePopUpData(capId, list));
             

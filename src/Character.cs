@@ -4,8 +4,6 @@ using UnityEngine;
 /// Attack starts at 1, so 0 is not a member.
 /// </summary>
 public enum CharCategory { Attack =1, Defense, Weapon, End}
-public enum CharSkin { Base = 0, Skin1, Skin2, End}
-public enum CharStat { Power, Hp, CriDmg, CriProb, AutoSpeed, End}
 
 public class Character
 {

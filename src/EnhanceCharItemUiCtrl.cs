@@ -119,7 +119,7 @@ public class EnhanceCharItemUiCtrl : UiCtrl
 			ActSkillDbData actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData( charDbData.actSkillId );
 			title = CapDbMgr.GetCap( "enhance_item_title", CapDbMgr.GetCap( actSkillDbData.nameCapId ), charData.actSkillLv+1 );
 			_costCoin = DbSingleton<LevelDbMgr>.Instance.GetCost( actSkillDbData.lvId, charData.actSkillLv );
-			if( actSkillDbData.SkillType == ActSkillType.ActFirePunch )
+			if( actSkillDbData.SkillType == ActSkillType.FirePunch )
 			{
 				desc = CapDbMgr.GetCap( 
 				                       "enhance_act_skill_desc_fire_punch", 

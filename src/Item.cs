@@ -1,7 +1,3 @@
-/// <summary>
-/// Each enum value is the index into InvenSize._size.
-/// </summary>
-public enum ItemParts {Heart, Gloves, Helmet, Armor, Boots, Glasses, End}
 
 //*********************
 //* 개별 아이템 객체

@@ -278,7 +278,7 @@ public class LoginUiCtrl : UiCtrl
                         FaceBookLinkEnd();
                     });
                 }
-                else if (result == BaseCallBackResult.NetworkFail)
+                else if (result == BaseCallBackResult.Error)
                 {
                     // Network Error Msg
                     PopUpMgr.Instance.SendToastMsg(CapDbMgr.GetCap("network_error"), ToastStatus.Negative);

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public enum MissionType
 {
-	CharMaxPower,
+	CharBestPower,
 	CharTotalPower,
 	CharMaxHp,
 	CharTotalHp,

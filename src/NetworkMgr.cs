@@ -609,7 +609,7 @@ public class NetworkMgr : Singleton<NetworkMgr> {
 
 	IEnumerator GetPvPEnemyCor(long pvpPoint, List<string> exceptList, PvPPointTarget target, PvPEnemyCallBack resultCb)
 	{
-		var query = target == PvPPointTarget.Up ? new ParseQuery<PvPPlayerInfo> ().OrderByDescending ("PvPPoint").WhereLessThan ("PvPPoint", pvpPoint).WhereNotContainedIn<string>("TeamName", exceptList).FirstAsync () 
+		var query = target == PvPPointTarget.Less ? new ParseQuery<PvPPlayerInfo> ().OrderByDescending ("PvPPoint").WhereLessThan ("PvPPoint", pvpPoint).WhereNotContainedIn<string>("TeamName", exceptList).FirstAsync () 
 			: new ParseQuery<PvPPlayerInfo> ().OrderBy ("PvPPoint").WhereGreaterThan ("PvPPoint", pvpPoint).WhereNotContainedIn<string>("TeamName", exceptList).FirstAsync ();
 		yield return StartCoroutine(Waiting(query));
 		if (IsSuccess (query)) {
@@ -642,7 +642,7 @@ public class NetworkMgr : Singleton<NetworkMgr> {
 			if (isLoop == false) {
 				isLoop = true;
 
-				target = target == PvPPointTarget.Up ? PvPPointTarget.Down : PvPPointTarget.Up;
+				target = target == PvPPointTarget.Less ? PvPPointTarget.Grater : PvPPointTarget.Less;
 
 				StartCoroutine (GetPvPEnemyCor (pvpPoint, exceptList, target, resultCb));
 			} else {
@@ -700,7 +700,7 @@ public class NetworkMgr : Singleton<NetworkMgr> {
 				if (isLoop == false) {
 					isLoop = true;
 
-					target = target == PvPPointTarget.Up ? PvPPointTarget.Down : PvPPointTarget.Up;
+					target = target == PvPPointTarget.Less ? PvPPointTarget.Grater : PvPPointTarget.Less;
 
 					StartCoroutine (GetPvPEnemyCor (pvpPoint, exceptList, target, resultCb));
 				} else {

@@ -204,7 +204,7 @@ public class PlayerMgr
     // 액션 스킬 시간 정보.
     public long GetActSkillRemainTime(ActSkillType actSkillType)
     {
-        if (actSkillType == ActSkillType.StartPunch)
+        if (actSkillType == ActSkillType.FirePunch)
         {
             long timeRemain = 0;
             if (string.IsNullOrEmpty(_actSkillRemainTimeData.onceSkillDateTime))
@@ -229,7 +229,7 @@ public class PlayerMgr
 
     public void SetActSkillRemainTime(ActSkillType actSkillType, long remainTime)
     {
-        if (actSkillType == ActSkillType.StartPunch)
+        if (actSkillType == ActSkillType.FirePunch)
         {
             // Stored as the local time plus remainTime, in the current culture's format. The
             // DateTime.Parse in the getter relies on that format.

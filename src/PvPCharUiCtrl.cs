@@ -28,7 +28,7 @@ public class PvPCharUiCtrl : UiCtrl
         GetComponent<MeshRenderer>().sortingOrder = _uiData._sortingOrder;
 
         // Only the FailurePvP stage shows the lose animation; every other stage shows idle.
-        string animName = _uiData._stageType == StageType.FailurePvP ? SettingMgr.Instance._animData._animName.lose : SettingMgr.Instance._animData._animName.idle;
+        string animName = _uiData._stageType == StageType.CompleteStage ? SettingMgr.Instance._animData._animName.lose : SettingMgr.Instance._animData._animName.idle;
         spineAnimationState.SetAnimation(0, animName, true);
     }
 

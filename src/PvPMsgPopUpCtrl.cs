@@ -21,7 +21,7 @@ public class PvPMsgPopUpCtrl : PopUpCtrl
     void UpdateUi()
     {
         // Any type not listed below leaves the prefab's default text.
-        if (_type == PvPMsgType.First)
+        if (_type == PvPMsgType.FirstPvP)
         {
             PvPInfo pvpInfo = ClCtrl.Instance.GetPvPInfo();
             _titleLb.text = CapDbMgr.GetCap("pvp_msg_title", pvpInfo._pvpRound);

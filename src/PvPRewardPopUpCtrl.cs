@@ -38,7 +38,7 @@ public class PvPRewardPopUpCtrl : PopUpCtrl {
             string roundLb = (round < lastRound) ? CapDbMgr.GetCap("round_title", round) : CapDbMgr.GetCap("pvp_round_end_title");
             PvPRewardPopUpItemStatus status = PvPRewardPopUpItemStatus.ClearRound;
             status = (round == pvPInfo._round) ? PvPRewardPopUpItemStatus.Challenge : status;
-            status = (round > pvPInfo._round) ? PvPRewardPopUpItemStatus.NotChallenge : status;
+            status = (round > pvPInfo._round) ? PvPRewardPopUpItemStatus.NextRound : status;
             // Rows are instantiated on every Activate with no reuse, so each call adds a full new
             // set.
             GameObject itemGo = PrefabFunc.InstantiatePrefab(PopUpId.PvPRewardPopUpItem, _itemRoot);

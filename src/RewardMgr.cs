@@ -291,7 +291,7 @@ public class RewardMgr
             }
         }
 
-        if( dbData.BuyType == ShopBuyType.Once && buyItem != null)
+        if( dbData.BuyType == ShopBuyType.Accont && buyItem != null)
         {
             if( buyItem._buyCnt >= dbData.buyCount )
             {

@@ -216,7 +216,7 @@ public class SettingUiCtrl : UiCtrl
 					SaveFaceBookId(fbUserId);
 				}
 				// 네트워크 에러
-				else if(result == BaseCallBackResult.NetWorkError)
+				else if(result == BaseCallBackResult.Error)
 				{
 					PopUpMgr.Instance.SendToastMsg( CapDbMgr.GetCap("network_error"), ToastStatus.Negative );
 				}

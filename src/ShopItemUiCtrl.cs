@@ -124,7 +124,7 @@ public class ShopItemUiCtrl : MonoBehaviour
 	{
 		ClCtrl.Instance.ShopBuy(_shopDbData.id);
 
-		if(_shopDbData.BuyType == ShopBuyType.SingleBuy)
+		if(_shopDbData.BuyType == ShopBuyType.Accont)
 		{
 			_listUi._buyBtnWidget.Change(false);
 		    _bannerUi._buyBtnWidget.Change(false);
@@ -153,7 +153,7 @@ public class ShopItemUiCtrl : MonoBehaviour
 		}
 
 		// Buying a banner item counts toward the character-buy tutorial condition.
-		if(_shopDbData.ViewType == ShopViewType.BannerView)
+		if(_shopDbData.ViewType == ShopViewType.Banner)
 		{
 			ClCtrl.Instance.CheckTutorial(TutorialConditionType.CharBuy);
 		}
@@ -172,7 +172,7 @@ public class ShopItemUiCtrl : MonoBehaviour
 	void UpdateUi()
 	{
 		// 상품 Ui (배너 형태)
-		if(_shopDbData.ViewType == ShopViewType.BannerView)
+		if(_shopDbData.ViewType == ShopViewType.Banner)
 		{
 			_bannerUi._backSp.spriteName = _shopDbData.spName;
 			_bannerUi._nameLb.text = CapDbMgr.GetCap(_shopDbData.nameCapId);

@@ -55,13 +55,13 @@ public class TutorialPopUpCtrl : PopUpCtrl {
         // Called only with a non-empty queue; both callers check this first.
         _nowId = _tutorialList.Dequeue();
         TutorialDbData dbData = DbSingleton<TutorialDbMgr>.Instance.GetDbData(_nowId);
-        if(dbData.ActiveType != TutorialActiveType.NotActive) {
+        if(dbData.ActiveType != TutorialActiveType.None) {
             // Steps with an active effect are collected and announced together once the whole
             // queue finishes.
             _activeList.Add(_nowId);
         }
         // Steps without a pop-up fire their action at once and move straight on.
-        if(dbData.PopUpType == TutorialPopUpType.NotPop) {
+        if(dbData.PopUpType == TutorialPopUpType.None) {
             LvEventMgr.SendTutorialActionEvent(new LvEventMgr.TutorialActionEventArgs(dbData.id));
             NextCheck();
         } else {

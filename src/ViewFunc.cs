@@ -245,7 +245,7 @@ public static class ViewFunc
     {
         string retStr = string.Empty;
 
-        if(actSkillType == ActSkillType.AttackUp)
+        if(actSkillType == ActSkillType.FirePunch)
         {
             retStr = "skill_icon_01";
         }

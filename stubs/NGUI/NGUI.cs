@@ -1,0 +1,228 @@
+// Stand-in for NGUI: widgets hold their values (text, spriteName, colour, alpha, value, depth) and
+// draw nothing; tweens move from their start to their end over duration and then run their
+// onFinished callbacks; SpringPanel moves a panel at once.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class NGUITools
+{
+    public static void SetActive(GameObject go, bool state)
+    {
+        if (go != null)
+        {
+            go.SetActive(state);
+        }
+    }
+}
+
+/// <summary>A callback; from a view, "Type.Method" names a public method of the nearest component of that type.</summary>
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    readonly string _spec;
+    readonly Callback _callback;
+
+    public EventDelegate(string spec)
+    {
+        _spec = spec;
+    }
+
+    public EventDelegate(Callback callback)
+    {
+        _callback = callback;
+    }
+
+    public void Execute(GameObject from)
+    {
+        if (_callback != null)
+        {
+            _callback();
+            return;
+        }
+        int dot = _spec.LastIndexOf('.');
+        System.Type type = PrefabView.FindType(_spec.Substring(0, dot));
+        Component target = null;
+        for (Transform t = from.transform; target == null && t != null; t = t.parent)
+        {
+            target = t.gameObject.GetComponent(type);
+        }
+        if (target == null)
+        {
+            target = from.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type);
+        }
+        type.GetMethod(_spec.Substring(dot + 1)).Invoke(target, null);
+    }
+}
+
+static class ComponentListExtensions
+{
+    public static Component FirstOrDefault(this Component[] components, System.Type type)
+    {
+        foreach (Component component in components)
+        {
+            if (type.IsInstanceOfType(component))
+            {
+                return component;
+            }
+        }
+        return null;
+    }
+}
+
+public class UIWidget : MonoBehaviour
+{
+    public Color color { get; set; } = Color.white;
+    public float alpha { get; set; } = 1f;
+    public int width { get; set; } = 100;
+    public int height { get; set; } = 100;
+    public int depth { get; set; }
+
+    public void MakePixelPerfect() { }
+}
+
+public class UILabel : UIWidget
+{
+    public string text { get; set; } = "";
+}
+
+public class UIBasicSprite : UIWidget
+{
+    public float fillAmount { get; set; } = 1f;
+}
+
+public class UISprite : UIBasicSprite
+{
+    public string spriteName { get; set; } = "";
+}
+
+public class UITexture : UIBasicSprite
+{
+    public Texture mainTexture { get; set; }
+    public Texture alphaTexture { get; set; }
+    public Shader shader { get; set; }
+}
+
+public class UIPanel : MonoBehaviour
+{
+    public int depth { get; set; }
+    public int startingRenderQueue { get; set; } = 3000;
+    public float alpha { get; set; } = 1f;
+}
+
+public class UIScrollView : MonoBehaviour { }
+
+public class UIDragScrollView : MonoBehaviour
+{
+    [System.NonSerialized]
+    public UIScrollView scrollView;
+}
+
+public class UIProgressBar : UIWidget
+{
+    public float value { get; set; }
+}
+
+public class UISlider : UIProgressBar { }
+
+public class UIInput : MonoBehaviour
+{
+    public string value { get; set; } = "";
+    public int characterLimit;
+}
+
+public class SpringPanel : MonoBehaviour
+{
+    public Vector3 target;
+
+    public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
+    {
+        SpringPanel spring = go.GetComponent<SpringPanel>() ?? go.AddComponent<SpringPanel>();
+        spring.target = pos;
+        go.transform.localPosition = pos;
+        return spring;
+    }
+}
+
+public class UITweener : MonoBehaviour
+{
+    public float duration = 1f;
+    public float delay;
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+    float _elapsed = -1f;
+
+    public bool isPlaying
+    {
+        get { return _elapsed >= 0f; }
+    }
+
+    public void ResetToBeginning()
+    {
+        _elapsed = -1f;
+        Sample(0f);
+    }
+
+    public void PlayForward()
+    {
+        _elapsed = 0f;
+        enabled = true;
+    }
+
+    void Update()
+    {
+        if (_elapsed < 0f)
+        {
+            return;
+        }
+        _elapsed += Time.deltaTime;
+        float factor = duration <= 0f ? 1f : Mathf.Clamp01((_elapsed - delay) / duration);
+        Sample(factor);
+        if (factor >= 1f)
+        {
+            _elapsed = -1f;
+            foreach (EventDelegate callback in onFinished.ToArray())
+            {
+                callback.Execute(gameObject);
+            }
+        }
+    }
+
+    protected virtual void Sample(float factor) { }
+}
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void Sample(float factor)
+    {
+        transform.localPosition = Vector3.Lerp(from, to, factor);
+    }
+}
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    protected override void Sample(float factor)
+    {
+        transform.localScale = Vector3.Lerp(from, to, factor);
+    }
+}
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    protected override void Sample(float factor)
+    {
+        UIWidget widget = GetComponent<UIWidget>();
+        if (widget != null)
+        {
+            widget.alpha = from + (to - from) * factor;
+        }
+    }
+}
