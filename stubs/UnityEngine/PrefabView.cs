@@ -4,7 +4,10 @@
 // component that the view leaves unset gets a blank child of its type named after the field, a
 // [Serializable] class is created and filled the same way, an array takes the count the view gives.
 // A component-typed field's value is that child's fields, with optional "components", "children",
-// "active" and "tag" keys; a string value for a type with a string constructor constructs it.
+// "active" and "tag" keys, or a string: the path of an object of the prefab ("." the root, "a/b"
+// a child's child), whose component of that type is taken or added; the children of an object are
+// built before its components, so paths may name them. A string value for a type with a string
+// constructor constructs it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +22,7 @@ namespace UnityEngine
     {
         const int MaxDepth = 8;
         static int _building;
+        static GameObject _root;
         static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
         static readonly string[] Reserved = { "components", "children", "active", "tag", "name" };
 
@@ -35,6 +39,7 @@ namespace UnityEngine
             }
             JObject view = JObject.Parse(File.ReadAllText(Resources.ViewFile(original._viewPath)));
             GameObject go;
+            GameObject outerRoot = _root;
             _building++;
             try
             {
@@ -43,6 +48,7 @@ namespace UnityEngine
             finally
             {
                 _building--;
+                _root = outerRoot;
             }
             go.transform.SetParent(parent);
             return go;
@@ -67,21 +73,25 @@ namespace UnityEngine
             {
                 go.transform.SetParent(parent);
             }
+            else
+            {
+                _root = go;
+            }
             if (view == null)
             {
                 return go;
             }
             go.tag = (string)view["tag"] ?? go.tag;
             go._activeSelf = (bool?)view["active"] ?? true;
+            foreach (JObject child in (view["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
+            {
+                Build(child, "GameObject", go.transform, depth + 1);
+            }
             foreach (JProperty property in (view["components"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
             {
                 Type type = FindType(property.Name);
                 Component component = type == typeof(Transform) ? go.transform : (go.GetComponent(type) ?? go.AddComponent(type));
                 Fill(component, property.Value as JObject, go, depth);
-            }
-            foreach (JObject child in (view["children"] as JArray)?.OfType<JObject>() ?? Enumerable.Empty<JObject>())
-            {
-                Build(child, "GameObject", go.transform, depth + 1);
             }
             return go;
         }
@@ -181,6 +191,15 @@ namespace UnityEngine
             if (token.Type == JTokenType.Null)
             {
                 return null;
+            }
+            if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && token.Type == JTokenType.String)
+            {
+                GameObject target = _root;
+                foreach (string part in ((string)token).Split('/').Where(p => p != "." && p != ""))
+                {
+                    target = target.transform.Find(part)?.gameObject ?? throw new ArgumentException("no object " + token + " in " + _root.name);
+                }
+                return type == typeof(GameObject) ? target : type == typeof(Transform) ? target.transform : (target.GetComponent(type) ?? target.AddComponent(type));
             }
             if (token.Type == JTokenType.String && type != typeof(string) && !type.IsEnum && type.GetConstructor(new[] { typeof(string) }) != null)
             {
