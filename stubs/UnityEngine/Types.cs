@@ -223,9 +223,14 @@ namespace UnityEngine
             _random = new System.Random(seed);
         }
 
+        /// <summary>Leaves max out; with max below min, the result lies in (max, min].</summary>
         public static int Range(int min, int max)
         {
-            return max <= min ? min : _random.Next(min, max);
+            if (max == min)
+            {
+                return min;
+            }
+            return max > min ? _random.Next(min, max) : _random.Next(max + 1, min + 1);
         }
 
         public static float Range(float min, float max)
