@@ -30,13 +30,17 @@ public class EnhanceCharItemUiCtrl : UiCtrl
 		_scrollView.scrollView = _uiData._scrollView;
 		UpdateUi();
 		UpdateWidgetUi( true );
-		// Subscribes on each Activate but unsubscribes only in OnDestroy, so each Activate adds
-		// another handler.
 		InitEventHandler();
 	}
 	
+	/// <summary>
+	/// Activate runs again for every character shown, so the handlers are taken off first and
+	/// the single removal in OnDestroy leaves none behind.
+	/// </summary>
 	void InitEventHandler()
 	{
+		LvEventMgr.HandleCoinChangeEvent -= HandleCoinChangeEvent;
+		LvEventMgr.HandleCashChangeEvent -= HandleCashChangeEvent;
 		LvEventMgr.HandleCoinChangeEvent += HandleCoinChangeEvent;
 		LvEventMgr.HandleCashChangeEvent += HandleCashChangeEvent;
 	}

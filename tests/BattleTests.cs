@@ -118,7 +118,7 @@ public class BattleTests : GameTest
         int index = Array.IndexOf(Boxes, itemBox);
         Run("click DropBoxCtrl#" + index + ".OnClickBox");
         Assert.Contains(Boxes, box => box == itemBox);
-        Assert.Equal("The inventory is full", GameObject.FindWithTag("PopUp").GetComponentsInChildren<ToastCtrl>().Last()._msgLb.text);
+        Assert.Equal("The inventory is full", LastToast());
     }
 
     [Fact]

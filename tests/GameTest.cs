@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -45,11 +46,26 @@ public abstract class GameTest : IDisposable
         return (T)GamePlayer.Find(typeof(T).Name + "#" + n);
     }
 
+    /// <summary>Completes tutorials in the save before the game starts, as a user who went through them.</summary>
+    protected static void CompleteTutorials(params int[] ids)
+    {
+        TutorialData data = new TutorialData();
+        data.Init();
+        data._tutorialList.ForEach(item => item._isComplete = Array.IndexOf(ids, item._id) >= 0);
+        SaveMgr.SaveTutorialData(data);
+    }
+
+    protected static string LastToast()
+    {
+        ToastCtrl[] toasts = GameObject.FindWithTag("PopUp").GetComponentsInChildren<ToastCtrl>();
+        return toasts.Length == 0 ? null : toasts[toasts.Length - 1]._msgLb.text;
+    }
+
     /// <summary>A new user's way to the battle screen: agreement, login, start.</summary>
     protected void StartGame()
     {
         Player.Start("BattleScene");
         Run("click LogoUiCtrl.OnClickAgree", "wait 2", "click LoginUiCtrl.OnClickStart", "wait 2");
-        Assert.Empty(Engine.Errors);
+        Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
 }
