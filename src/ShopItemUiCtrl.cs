@@ -69,6 +69,7 @@ public class ShopItemUiCtrl : MonoBehaviour
 		}
 
 		LvEventMgr.HandleShopItemBuyEvent += HandleShopItemBuyEvent;
+		BecomeInappManager.PurchaseSucceedEvent += OnPurchaseSucceed;
 	}
 
 	void OnDestroy()
@@ -79,6 +80,18 @@ public class ShopItemUiCtrl : MonoBehaviour
 		}
 
 		LvEventMgr.HandleShopItemBuyEvent -= HandleShopItemBuyEvent;
+		BecomeInappManager.PurchaseSucceedEvent -= OnPurchaseSucceed;
+	}
+
+	/// <summary>
+	/// A paid store purchase grants the item whose product it is.
+	/// </summary>
+	void OnPurchaseSucceed(BecomeInappManager.Product product)
+	{
+		if(product.productId == _shopDbData.productId)
+		{
+			RewardProcess();
+		}
 	}
 
 	public void HandleCashChangeEvent(System.EventArgs eventArgs)
@@ -157,6 +170,8 @@ public class ShopItemUiCtrl : MonoBehaviour
 		{
 			ClCtrl.Instance.CheckTutorial(TutorialConditionType.CharBuy);
 		}
+
+		LvEventMgr.SendShopItemBuyEvent();
 
 		// 결제 타입
 		if(_shopDbData.PayType == ShopPayType.Money)
