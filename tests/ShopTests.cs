@@ -59,7 +59,7 @@ public class ShopTests : GameTest
         Run("wait 6");
         Assert.True(result._multiUi._rootGo.activeSelf);
         Assert.EndsWith("_4", result._multiUi._iconSp[0].spriteName);
-        Assert.Equal("Item box result msg 10", result._multiUi._msgLb.text);
+        Assert.Equal("10 items", result._multiUi._msgLb.text);
     }
 
     [Fact]

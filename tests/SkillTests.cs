@@ -58,7 +58,7 @@ public class SkillTests : GameTest
         CompleteTutorials(1, 3);
         StartGame();
         ActSkillOnceUiCtrl skill = Find<ActSkillOnceUiCtrl>();
-        Assert.Equal("Act skill use possible", skill._statusLb.text);
+        Assert.Equal("Ready", skill._statusLb.text);
 
         Run("click ActSkillOnceUiCtrl.OnClickSkill");
         Assert.Equal("30s", skill._statusLb.text);
