@@ -106,8 +106,12 @@ namespace Parse
         public static void Save(string className, JObject row)
         {
             JObject all = Load();
-            JArray rows = all[className] as JArray ?? new JArray();
-            all[className] = rows;
+            JArray rows = all[className] as JArray;
+            if (rows == null)
+            {
+                rows = new JArray();
+                all[className] = rows;
+            }
             JToken old = rows.FirstOrDefault(r => (string)r["objectId"] == (string)row["objectId"]);
             if (old != null)
             {
@@ -221,11 +225,12 @@ namespace Parse
             return obj;
         }
 
+        static readonly System.Random _random = new System.Random();
+
         internal static string NewId()
         {
             const string chars = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz0123456789";
-            System.Random random = new System.Random();
-            return new string(Enumerable.Range(0, 10).Select(_ => chars[random.Next(chars.Length)]).ToArray());
+            return new string(Enumerable.Range(0, 10).Select(_ => chars[_random.Next(chars.Length)]).ToArray());
         }
 
         public Task SaveAsync()

@@ -324,19 +324,16 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> _next = new HashSet<KeyCode>();
 
         /// <summary>The key is down in the next frame, as after a press on the device.</summary>
         public static void Press(KeyCode key)
         {
-            _next.Add(key);
+            _down.Add(key);
         }
 
         internal static void Clear()
         {
             _down.Clear();
-            _down.UnionWith(_next);
-            _next.Clear();
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -350,19 +347,16 @@ namespace UnityEngine
     public static class GUILayout
     {
         static readonly HashSet<string> _pressed = new HashSet<string>();
-        static readonly HashSet<string> _next = new HashSet<string>();
 
         /// <summary>The button with that text answers true once, in the next GUI step.</summary>
         public static void Press(string text)
         {
-            _next.Add(text);
+            _pressed.Add(text);
         }
 
         internal static void Clear()
         {
             _pressed.Clear();
-            _pressed.UnionWith(_next);
-            _next.Clear();
         }
 
         public static bool Button(string text, params GUILayoutOption[] options)
