@@ -26,9 +26,9 @@ public abstract class GameTest : IDisposable
         Player = new GamePlayer(Log.Add);
     }
 
+    /// <summary>The scene stays until the next test starts, as the game's own InitScene finds it.</summary>
     public void Dispose()
     {
-        Engine.Reset();
         Directory.Delete(DataDir, true);
         Directory.Delete(ServerDir, true);
     }

@@ -109,16 +109,32 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    public class AudioSource : Behaviour
+    /// <summary>A clip that does not loop plays for a second.</summary>
+    public class AudioSource : MonoBehaviour
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
         public bool isPlaying { get; private set; }
+        float _playTime;
 
-        public void Play() { isPlaying = clip != null; }
+        public void Play()
+        {
+            isPlaying = clip != null;
+            _playTime = 0f;
+        }
+
         public void Stop() { isPlaying = false; }
+
+        void Update()
+        {
+            _playTime += Time.deltaTime;
+            if (isPlaying && !loop && _playTime >= 1f)
+            {
+                isPlaying = false;
+            }
+        }
     }
 
     public class Camera : Behaviour

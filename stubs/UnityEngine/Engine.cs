@@ -24,6 +24,7 @@ namespace UnityEngine
         public static readonly List<Exception> Errors = new List<Exception>();
 
         public static int frameCount { get; private set; }
+        internal static bool ResumeNextFrame;
         public static string ActiveScene { get; private set; }
 
         public static void RegisterScene(string name, Action builder)
@@ -67,6 +68,7 @@ namespace UnityEngine
             _coroutines.Clear();
             _destroyQueue.Clear();
             _pendingScene = null;
+            ResumeNextFrame = false;
             Errors.Clear();
             Input.Clear();
             Time.time = 0f;
@@ -329,6 +331,11 @@ namespace UnityEngine
         public static void Frame()
         {
             frameCount++;
+            if (ResumeNextFrame)
+            {
+                ResumeNextFrame = false;
+                ApplicationPause(false);
+            }
             Time.deltaTime = FrameStep;
             Time.time += FrameStep;
             List<MonoBehaviour> live = LiveBehaviours();

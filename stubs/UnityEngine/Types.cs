@@ -289,10 +289,13 @@ namespace UnityEngine
 
         public static readonly List<string> OpenedUrls = new List<string>();
 
+        /// <summary>The page opens outside the game, which pauses; the user comes back in the next frame.</summary>
         public static void OpenURL(string url)
         {
             OpenedUrls.Add(url);
             Debug.Output("OpenURL: " + url);
+            Engine.ApplicationPause(true);
+            Engine.ResumeNextFrame = true;
         }
     }
 
