@@ -29,6 +29,20 @@ public static class SaveMgr
         return json == null ? null : JsonReader.Deserialize<T>(json);
     }
 
+    /// <summary>
+    /// A new object, set up by its Init, when nothing is saved.
+    /// </summary>
+    static T LoadObject<T>(string key, Action<T> init) where T : class, new()
+    {
+        T data = LoadObject<T>(key);
+        if (data == null)
+        {
+            data = new T();
+            init(data);
+        }
+        return data;
+    }
+
     static long LoadLong(string key, long defaultValue)
     {
         string value = Load(key);
@@ -75,29 +89,11 @@ public static class SaveMgr
     public static DateTime LoadLogOutTime() { return LoadTime("LogOutTime"); }
     public static void SaveLogOutTime(DateTime time) { SaveTime("LogOutTime", time); }
 
-    public static SettingSaveData LoadSettingSaveData()
-    {
-        SettingSaveData data = LoadObject<SettingSaveData>("SettingSaveData");
-        if (data == null)
-        {
-            data = new SettingSaveData();
-            data.Init();
-        }
-        return data;
-    }
+    public static SettingSaveData LoadSettingSaveData() { return LoadObject<SettingSaveData>("SettingSaveData", data => data.Init()); }
 
     public static void SaveSettingSaveData(SettingSaveData data) { SaveObject("SettingSaveData", data); }
 
-    public static ActSkillRemainTimeData LoadActSkillRemainTimeData()
-    {
-        ActSkillRemainTimeData data = LoadObject<ActSkillRemainTimeData>("ActSkillRemainTimeData");
-        if (data == null)
-        {
-            data = new ActSkillRemainTimeData();
-            data.Init();
-        }
-        return data;
-    }
+    public static ActSkillRemainTimeData LoadActSkillRemainTimeData() { return LoadObject<ActSkillRemainTimeData>("ActSkillRemainTimeData", data => data.Init()); }
 
     public static void SaveActSkillRemainTimeData(ActSkillRemainTimeData data) { SaveObject("ActSkillRemainTimeData", data); }
 
@@ -166,16 +162,7 @@ public static class SaveMgr
     public static void SaveInvenSize(InvenSize invenSize) { SaveObject("InvenSize", invenSize); }
 
     // Challenge
-    public static ChallengeBaseInfo LoadChallengeBaseInfo()
-    {
-        ChallengeBaseInfo info = LoadObject<ChallengeBaseInfo>("ChallengeBaseInfo");
-        if (info == null)
-        {
-            info = new ChallengeBaseInfo();
-            info.Init();
-        }
-        return info;
-    }
+    public static ChallengeBaseInfo LoadChallengeBaseInfo() { return LoadObject<ChallengeBaseInfo>("ChallengeBaseInfo", info => info.Init()); }
 
     public static void SaveChallengeBaseInfo(ChallengeBaseInfo info) { SaveObject("ChallengeBaseInfo", info); }
     public static ChallengeHistory LoadChallengeHistory() { return LoadObject<ChallengeHistory>("ChallengeHistory") ?? new ChallengeHistory(); }
@@ -186,43 +173,16 @@ public static class SaveMgr
     public static void SaveChallengeTicketRefreshTime(DateTime time) { SaveTime("ChallengeTicketRefreshTime", time); }
 
     // Missions
-    public static MissionInfo LoadMissionInfo()
-    {
-        MissionInfo info = LoadObject<MissionInfo>("MissionInfo");
-        if (info == null)
-        {
-            info = new MissionInfo();
-            info.Init();
-        }
-        return info;
-    }
+    public static MissionInfo LoadMissionInfo() { return LoadObject<MissionInfo>("MissionInfo", info => info.Init()); }
 
     public static void SaveMissionInfo(MissionInfo info) { SaveObject("MissionInfo", info); }
 
     // PvP
-    public static PvPInfo LoadPvPInfo()
-    {
-        PvPInfo info = LoadObject<PvPInfo>("PvPInfo");
-        if (info == null)
-        {
-            info = new PvPInfo();
-            info.Init();
-        }
-        return info;
-    }
+    public static PvPInfo LoadPvPInfo() { return LoadObject<PvPInfo>("PvPInfo", info => info.Init()); }
 
     public static void SavePvPInfo(PvPInfo info) { SaveObject("PvPInfo", info); }
 
-    public static PvPTicketInfo LoadPvPTicketInfo()
-    {
-        PvPTicketInfo info = LoadObject<PvPTicketInfo>("PvPTicketInfo");
-        if (info == null)
-        {
-            info = new PvPTicketInfo();
-            info.Init();
-        }
-        return info;
-    }
+    public static PvPTicketInfo LoadPvPTicketInfo() { return LoadObject<PvPTicketInfo>("PvPTicketInfo", info => info.Init()); }
 
     public static void SavePvPTicketInfo(PvPTicketInfo info) { SaveObject("PvPTicketInfo", info); }
 
@@ -242,16 +202,7 @@ public static class SaveMgr
     public static void SaveTimeRewardViewTime(DateTime time) { SaveTime("TimeRewardViewTime", time); }
 
     // Tutorial
-    public static TutorialData LoadTutorialData()
-    {
-        TutorialData data = LoadObject<TutorialData>("TutorialData");
-        if (data == null)
-        {
-            data = new TutorialData();
-            data.Init();
-        }
-        return data;
-    }
+    public static TutorialData LoadTutorialData() { return LoadObject<TutorialData>("TutorialData", data => data.Init()); }
 
     public static void SaveTutorialData(TutorialData data) { SaveObject("TutorialData", data); }
 }
