@@ -90,11 +90,9 @@ public static class SaveMgr
     public static void SaveLogOutTime(DateTime time) { SaveTime("LogOutTime", time); }
 
     public static SettingSaveData LoadSettingSaveData() { return LoadObject<SettingSaveData>("SettingSaveData", data => data.Init()); }
-
     public static void SaveSettingSaveData(SettingSaveData data) { SaveObject("SettingSaveData", data); }
 
     public static ActSkillRemainTimeData LoadActSkillRemainTimeData() { return LoadObject<ActSkillRemainTimeData>("ActSkillRemainTimeData", data => data.Init()); }
-
     public static void SaveActSkillRemainTimeData(ActSkillRemainTimeData data) { SaveObject("ActSkillRemainTimeData", data); }
 
     // Characters: a new user owns the first character, or the test characters in test mode.
@@ -163,7 +161,6 @@ public static class SaveMgr
 
     // Challenge
     public static ChallengeBaseInfo LoadChallengeBaseInfo() { return LoadObject<ChallengeBaseInfo>("ChallengeBaseInfo", info => info.Init()); }
-
     public static void SaveChallengeBaseInfo(ChallengeBaseInfo info) { SaveObject("ChallengeBaseInfo", info); }
     public static ChallengeHistory LoadChallengeHistory() { return LoadObject<ChallengeHistory>("ChallengeHistory") ?? new ChallengeHistory(); }
     public static void SaveChallengeHistory(ChallengeHistory history) { SaveObject("ChallengeHistory", history); }
@@ -174,16 +171,13 @@ public static class SaveMgr
 
     // Missions
     public static MissionInfo LoadMissionInfo() { return LoadObject<MissionInfo>("MissionInfo", info => info.Init()); }
-
     public static void SaveMissionInfo(MissionInfo info) { SaveObject("MissionInfo", info); }
 
     // PvP
     public static PvPInfo LoadPvPInfo() { return LoadObject<PvPInfo>("PvPInfo", info => info.Init()); }
-
     public static void SavePvPInfo(PvPInfo info) { SaveObject("PvPInfo", info); }
 
     public static PvPTicketInfo LoadPvPTicketInfo() { return LoadObject<PvPTicketInfo>("PvPTicketInfo", info => info.Init()); }
-
     public static void SavePvPTicketInfo(PvPTicketInfo info) { SaveObject("PvPTicketInfo", info); }
 
     /// <summary>
@@ -203,6 +197,5 @@ public static class SaveMgr
 
     // Tutorial
     public static TutorialData LoadTutorialData() { return LoadObject<TutorialData>("TutorialData", data => data.Init()); }
-
     public static void SaveTutorialData(TutorialData data) { SaveObject("TutorialData", data); }
 }
