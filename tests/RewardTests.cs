@@ -19,23 +19,22 @@ public class RewardTests : GameTest
     [Fact]
     public void BackAfterTenMinutesTheLoginRewardPaysCoinThenEachGiftComesOnce()
     {
-        StartGame();
-        Assert.Null(UnityEngine.Object.FindObjectOfType<LoginRewardPopUpCtrl>());
-        Assert.Equal("Gift", Find<RewardTakePopUpCtrl>()._titleLb.text);
-        Assert.Equal("50", Find<RewardTakePopUpCtrl>()._descLb.text);
-        Run("click RewardTakePopUpCtrl.OnClickConfirm");
-
-        long coin = ClCtrl.Instance.GetCoin();
-        long cash = ClCtrl.Instance.GetCash();
         SaveMgr.SaveLogOutTime(DateTime.Now.AddMinutes(-30));
-        Restart();
+        StartGame();
         Assert.Equal("300", Find<LoginRewardPopUpCtrl>()._rewardCoinLb.text);
         Assert.Null(UnityEngine.Object.FindObjectOfType<RewardTakePopUpCtrl>());
 
         Run("click LoginRewardPopUpCtrl.OnClickConfirm");
-        Assert.Equal(coin + 300, ClCtrl.Instance.GetCoin());
-        Assert.Equal(cash, ClCtrl.Instance.GetCash());
+        Assert.Equal(300, ClCtrl.Instance.GetCoin());
+        Assert.Equal("300 coin taken", LastToast());
+        Assert.Equal("Gift", Find<RewardTakePopUpCtrl>()._titleLb.text);
+        Assert.Equal(50, ClCtrl.Instance.GetCash());
+
+        SaveMgr.SaveLogOutTime(DateTime.Now.AddMinutes(-5));
+        Restart();
+        Assert.Null(UnityEngine.Object.FindObjectOfType<LoginRewardPopUpCtrl>());
         Assert.Null(UnityEngine.Object.FindObjectOfType<RewardTakePopUpCtrl>());
+        Assert.Equal(50, ClCtrl.Instance.GetCash());
     }
 
     [Fact]
