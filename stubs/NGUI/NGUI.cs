@@ -21,25 +21,14 @@ public class EventDelegate
     public delegate void Callback();
 
     readonly string _spec;
-    readonly Callback _callback;
 
     public EventDelegate(string spec)
     {
         _spec = spec;
     }
 
-    public EventDelegate(Callback callback)
-    {
-        _callback = callback;
-    }
-
     public void Execute(GameObject from)
     {
-        if (_callback != null)
-        {
-            _callback();
-            return;
-        }
         int dot = _spec.LastIndexOf('.');
         System.Type type = PrefabView.FindType(_spec.Substring(0, dot));
         Component target = null;
@@ -74,9 +63,7 @@ public class UIWidget : MonoBehaviour
 {
     public Color color { get; set; } = Color.white;
     public float alpha { get; set; } = 1f;
-    public int width { get; set; } = 100;
     public int height { get; set; } = 100;
-    public int depth { get; set; }
 
     public void MakePixelPerfect() { }
 }
@@ -107,7 +94,6 @@ public class UIPanel : MonoBehaviour
 {
     public int depth { get; set; }
     public int startingRenderQueue { get; set; } = 3000;
-    public float alpha { get; set; } = 1f;
 }
 
 public class UIScrollView : MonoBehaviour { }

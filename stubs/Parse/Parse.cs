@@ -54,11 +54,9 @@ namespace Parse
             public string WindowsKey { get; set; }
         }
 
-        public static Configuration CurrentConfiguration { get; private set; }
-
+        /// <summary>The server runs in this process, so there is nothing to connect to.</summary>
         public static void Initialize(Configuration configuration)
         {
-            CurrentConfiguration = configuration;
         }
     }
 
@@ -152,11 +150,6 @@ namespace Parse
         {
             get { return _fields[key]; }
             set { _fields[key] = value; }
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return _fields.ContainsKey(key);
         }
 
         /// <summary>Numbers convert as Parse's JSON numbers do; a missing key throws.</summary>

@@ -115,7 +115,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         float _playTime;
 
@@ -176,11 +175,6 @@ namespace UnityEngine
     {
         public int sortingOrder { get; set; }
         public Material sharedMaterial { get; set; } = new Material();
-        public Material material
-        {
-            get { return sharedMaterial; }
-            set { sharedMaterial = value; }
-        }
     }
 
     public class MeshRenderer : Renderer { }

@@ -219,11 +219,6 @@ namespace UnityEngine
         {
             return Engine.AllObjects().FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
         }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
     }
 
     public class Component : Object
@@ -297,26 +292,10 @@ namespace UnityEngine
             get { return _parent == null ? this : _parent.root; }
         }
 
-        public int childCount
-        {
-            get { return _children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return _children[index];
-        }
-
         public Vector3 position
         {
             get { return _parent == null ? localPosition : _parent.position + localPosition; }
             set { localPosition = _parent == null ? value : value - _parent.position; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return localRotation; }
-            set { localRotation = value; }
         }
 
         public void SetParent(Transform newParent)
@@ -385,11 +364,6 @@ namespace UnityEngine
                 Engine.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return _enabled && gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -414,11 +388,6 @@ namespace UnityEngine
             {
                 routine._stopped = true;
             }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this);
         }
     }
 

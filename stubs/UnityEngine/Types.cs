@@ -204,7 +204,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float timeScale = 1f;
     }
 
     /// <summary>Unity's ranges: the int form leaves max out, the float form takes it in. GAME_SEED seeds it.</summary>
@@ -315,7 +314,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum KeyCode
