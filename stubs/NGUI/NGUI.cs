@@ -2,6 +2,7 @@
 // draw nothing; tweens move from their start to their end over duration and then run their
 // onFinished callbacks; SpringPanel moves a panel at once.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class NGUITools
@@ -38,24 +39,9 @@ public class EventDelegate
         }
         if (target == null)
         {
-            target = from.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type);
+            target = from.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type.IsInstanceOfType);
         }
         type.GetMethod(_spec.Substring(dot + 1)).Invoke(target, null);
-    }
-}
-
-static class ComponentListExtensions
-{
-    public static Component FirstOrDefault(this Component[] components, System.Type type)
-    {
-        foreach (Component component in components)
-        {
-            if (type.IsInstanceOfType(component))
-            {
-                return component;
-            }
-        }
-        return null;
     }
 }
 
