@@ -96,7 +96,7 @@ namespace UnityEngine
         {
             this.name = name;
             _components.Add(new Transform { _gameObject = this });
-            if (_viewPath == null && !PrefabView.Building)
+            if (!PrefabView.Building)
             {
                 Engine.AddRoot(this);
             }
