@@ -64,7 +64,6 @@ namespace UnityEngine
             {
                 DestroyNow(root);
             }
-            _roots.Clear();
             _coroutines.Clear();
             _destroyQueue.Clear();
             _pendingScene = null;

@@ -120,7 +120,8 @@ namespace UnityEngine
         static void Fill(object target, JObject values, GameObject owner, int depth)
         {
             Type type = target.GetType();
-            foreach (FieldInfo field in SerializedFields(type))
+            List<FieldInfo> fields = SerializedFields(type).ToList();
+            foreach (FieldInfo field in fields)
             {
                 JToken token = values?[field.Name];
                 if (token != null)
@@ -142,7 +143,7 @@ namespace UnityEngine
             }
             foreach (JProperty property in values.Properties())
             {
-                if ((target is Component && Reserved.Contains(property.Name)) || SerializedFields(type).Any(f => f.Name == property.Name))
+                if ((target is Component && Reserved.Contains(property.Name)) || fields.Any(f => f.Name == property.Name))
                 {
                     continue;
                 }
