@@ -81,6 +81,7 @@ public class ChallengeMgr
 	public void SetChallengeBaseInfo(ChallengeBaseInfo challengeBaseInfo)
 	{
 		_challengeBaseInfo = challengeBaseInfo;
+		SaveMgr.SaveChallengeBaseInfo(_challengeBaseInfo);
 	}
 	public void ChallengeLose()
 	{

@@ -51,6 +51,7 @@ public class CharMgr
 	public void SetCharStatus(CharStatus charStatus)
 	{
 		_charStatus = charStatus;
+		SaveMgr.SaveCharStatus(_charStatus);
 	}
 
 	/// <summary>

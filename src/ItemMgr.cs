@@ -31,6 +31,7 @@ public class ItemMgr
 	public void SetInvenItem(InvenItem invenItem)
 	{
 		_invenItem = invenItem;
+		SaveMgr.SaveInvenItem(_invenItem);
 	}
 
 	public InvenSize GetInvenSize()
@@ -41,6 +42,7 @@ public class ItemMgr
 	public void SetInvenSize(InvenSize invenSize)
 	{
 		_invenSize = invenSize;
+		SaveMgr.SaveInvenSize(_invenSize);
 	}
 
 	//******************

@@ -18,6 +18,7 @@ public class MissionMgr
     public void SetMissionInfo(MissionInfo missionInfo)
     {
         _missionInfo = missionInfo;
+        SaveMgr.SaveMissionInfo(_missionInfo);
     }
 
     /// <summary>

@@ -38,6 +38,7 @@ public class PvPMgr
     public void SetPvPInfo( PvPInfo pvpInfo )
     {
         _pvpInfo = pvpInfo;
+        SaveMgr.SavePvPInfo( _pvpInfo );
     }
 
     public PvPTicketInfo GetPvPTicketInfo()
@@ -173,9 +174,9 @@ public class PvPMgr
             _pvpInfo._round++;
             _pvpInfo._winCnt++;
 
-            // On reaching the last round a history entry is written and the enemy is kept; any
+            // On winning the last round a history entry is written and the enemy is kept; any
             // other win clears the enemy so the next round fetches a new one.
-            if( _pvpInfo._round == lastRound )
+            if( _pvpInfo._round > lastRound )
             {
                 ChallengeHistoryItem item = new ChallengeHistoryItem {
                 _dateTime = DateTime.Now,

@@ -106,6 +106,7 @@ public class RewardMgr
     public void SetShopBuyInfo( ShopBuyInfo shopBuyInfo )
     {
         _shopBuyInfo = shopBuyInfo;
+        SaveMgr.SaveShopBuyInfo( _shopBuyInfo );
     }
 
     /// <summary>

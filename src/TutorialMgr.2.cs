@@ -28,6 +28,7 @@ public class TutorialMgr
     public void SetTutorialData( TutorialData tutorialData )
     {
         _tutorialData = tutorialData;
+        SaveMgr.SaveTutorialData( _tutorialData );
     }
 
     /// <summary>

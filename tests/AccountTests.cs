@@ -43,6 +43,10 @@ public class AccountTests : GameTest
         StartGame();
         ClCtrl.Instance.CoinChange(1234 - ClCtrl.Instance.GetCoin());
         ClCtrl.Instance.CashChange(77 - ClCtrl.Instance.GetCash());
+        ClCtrl.Instance.BuySkin(1000, CharSkin.Skin1, true);
+        ClCtrl.Instance.EquipSkin(1000, CharSkin.Skin1);
+        ClCtrl.Instance.AddItem(1001);
+        CompleteTutorials(1, 3);
         StartLogin();
         Run("click LoginUiCtrl.OnClickFaceBook", "wait 0.2");
 
@@ -56,6 +60,11 @@ public class AccountTests : GameTest
         Assert.False(Find<LogoUiCtrl>().AgreeGo.activeSelf);
         Assert.Equal(1234, ClCtrl.Instance.GetCoin());
         Assert.Equal(77, ClCtrl.Instance.GetCash());
+
+        StartGame();
+        Assert.Equal((int)CharSkin.Skin1, ClCtrl.Instance.GetCharacter(1000).equipSkin);
+        Assert.Equal(1001, ClCtrl.Instance.GetItemListByParts(ItemParts.Gloves).Single().id);
+        Assert.True(ClCtrl.Instance.IsCompletedTutorial(3));
     }
 
     [Fact]

@@ -94,6 +94,35 @@ public class PvPTests : GameTest
         Assert.Equal(1, (int)ParseStore.Objects("PvPPlayerInfo").Single(row => (string)row["TeamName"] == "Punchers")["WinCnt"]);
     }
 
+    void Fight()
+    {
+        Run("click PvPSelectUiCtrl.OnClickStart", "click ChallengeBattleUiCtrl.OnClickStart");
+        for (int i = 0; i < 100 && Object.FindObjectOfType<ChallengeResultUiCtrl>() == null; i++)
+        {
+            Run("wait 1");
+        }
+        Assert.True(Find<ChallengeResultUiCtrl>()._mainUi._winUi.activeSelf);
+    }
+
+    [Fact]
+    public void TheSeasonTitleComesOnlyWhenTheFinalIsWonAgainstANewRival()
+    {
+        CreateBots();
+        OpenPvP("Punchers");
+        Character character = ClCtrl.Instance.GetCharacter(1000);
+        character.powerLv = character.hpLv = 9;
+        ClCtrl.Instance.GetPvPInfo()._round = 2;
+        string rival = Find<PvPSelectUiCtrl>()._enemyUi._teamNameLb.text;
+        Fight();
+        Assert.Empty(ClCtrl.Instance.GetChallengeHistory()._list);
+        Run("click ChallengeResultUiCtrl.OnClickConfirm", "wait 0.5");
+        Assert.NotEqual(rival, Find<PvPSelectUiCtrl>()._enemyUi._teamNameLb.text);
+
+        Fight();
+        Assert.Equal("PvP season 1", ClCtrl.Instance.GetChallengeHistory()._list.Single()._titleDesc);
+        Assert.Equal(4, ClCtrl.Instance.GetPvPInfo()._round);
+    }
+
     [Fact]
     public void WithoutTicketsPvPTicketsAreBoughtForCash()
     {
