@@ -10,14 +10,11 @@ public static class Program
         GamePlayer player = new GamePlayer(Console.WriteLine);
         player.Start(args.Length > 0 ? args[0] : "BattleScene");
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            if (line.Trim() == "quit")
-            {
-                break;
-            }
             player.Run(line);
         }
+        player.Run("quit");
         return 0;
     }
 }

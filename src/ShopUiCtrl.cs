@@ -16,6 +16,7 @@ public class ShopUiCtrl : UiCtrl
     public float _itemPaddingY;
 
     List<ShopItemUiCtrl> _itemList = new List<ShopItemUiCtrl>();
+    bool _isHandedOver;
 
     public override void Activate(IUiData uiData = null)
     {
@@ -28,7 +29,11 @@ public class ShopUiCtrl : UiCtrl
     void OnDestroy()
     {
         LvEventMgr.HandleMoveEnhanceUiEvent -= HandleMoveEnhanceUiEvent;
-        ClCtrl.Instance.UiPopUpActive(false);
+        // After a hand-over the item screen holds the popup flag, and it stays set.
+        if (!_isHandedOver)
+        {
+            ClCtrl.Instance.UiPopUpActive(false);
+        }
     }
 
     /// <summary>
@@ -38,6 +43,7 @@ public class ShopUiCtrl : UiCtrl
     {
         GameObject enhancePvPUiGo = PrefabFunc.InstantiatePrefab(UiId.EnhancePvPUi, transform.parent.gameObject);
         enhancePvPUiGo.GetComponent<EnhanceSubUiCtrl>().Init();
+        _isHandedOver = true;
         Destroy(gameObject);
     }
 

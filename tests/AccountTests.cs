@@ -7,12 +7,6 @@ using Xunit;
 
 public class AccountTests : GameTest
 {
-    void StartLogin()
-    {
-        Player.Start("BattleScene");
-        Run("click LogoUiCtrl.OnClickAgree", "wait 2");
-    }
-
     [Fact]
     public void AFreeFacebookIdIsLinkedToThisUser()
     {

@@ -12,6 +12,7 @@ public class ChallengeTests : GameTest
 
     void OpenChallenge()
     {
+        CompleteTutorials(5);
         StartGame();
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
     }
@@ -39,6 +40,7 @@ public class ChallengeTests : GameTest
     [Fact]
     public void StartingSpendsATicketAndAWeakPartyLosesTheBattle()
     {
+        CompleteTutorials(5);
         StartGame();
         ClCtrl.Instance.GetChallengeBaseInfo().stageId = 6;
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
@@ -69,6 +71,7 @@ public class ChallengeTests : GameTest
     [Fact]
     public void AStrongPartyWinsAndMovesToTheNextStage()
     {
+        CompleteTutorials(5);
         StartGame();
         Character character = ClCtrl.Instance.GetCharacter(1000);
         character.powerLv = character.hpLv = 9;

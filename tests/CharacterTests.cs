@@ -13,6 +13,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void BuyingACharacterSpendsCashAndBringsItToTheBattle()
     {
+        CompleteTutorials(7);
         StartGame();
         ClCtrl.Instance.CashChange(300 - ClCtrl.Instance.GetCash());
         EnhanceCharUiCtrl enhance = OpenEnhanceChar(1);
@@ -31,6 +32,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void ShortOfCashOrClosingBuysNothing()
     {
+        CompleteTutorials(7);
         StartGame();
         ClCtrl.Instance.CashChange(300 - ClCtrl.Instance.GetCash());
         OpenEnhanceChar(4);
@@ -38,7 +40,7 @@ public class CharacterTests : GameTest
         Assert.Null(Object.FindObjectOfType<CharBuyPopUpCtrl>());
         Assert.Equal("Not enough cash", LastToast());
 
-        Run("click EnhanceCharUiCtrl.OnClickClose");
+        Run("click EnhanceCharUiCtrl.OnClickExit");
         OpenEnhanceChar(1);
         Run("click EnhanceCharUiCtrl.OnClickCharBuy", "wait 1", "click CharBuyPopUpCtrl.OnClickClose");
         Assert.Equal("Purchase cancelled", LastToast());
@@ -79,12 +81,12 @@ public class CharacterTests : GameTest
         OpenEnhanceChar(0);
         Character character = ClCtrl.Instance.GetCharacter(1000);
         ClCtrl.Instance.CoinChange(50);
-        Run("click EnhanceCharItemUiCtrl#0.OnClickEnhance");
+        Assert.EndsWith("disabled", Refusal("click EnhanceCharItemUiCtrl#0.OnClickEnhance"));
         Assert.Equal(0, character.powerLv);
 
         character.hpLv = 9;
         ClCtrl.Instance.CoinChange(100000);
-        Run("click EnhanceCharItemUiCtrl#1.OnClickEnhance");
+        Assert.EndsWith("disabled", Refusal("click EnhanceCharItemUiCtrl#1.OnClickEnhance"));
         Assert.Equal(9, character.hpLv);
         Assert.Equal(100050, ClCtrl.Instance.GetCoin());
     }
@@ -92,6 +94,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void SkinsArePreviewedBoughtAndEquipped()
     {
+        CompleteTutorials(7);
         StartGame();
         ClCtrl.Instance.CashChange(500 - ClCtrl.Instance.GetCash());
         EnhanceCharUiCtrl enhance = OpenEnhanceChar(0);
@@ -111,7 +114,7 @@ public class CharacterTests : GameTest
         Assert.Equal((int)CharSkin.Base, character.equipSkin);
         Assert.Equal("base", battleChar.GetComponent<Spine.Unity.SkeletonAnimation>().Skeleton.Skin.Name);
 
-        Run("click EnhanceCharUiCtrl.OnClickClose");
+        Run("click EnhanceCharUiCtrl.OnClickExit");
         enhance = OpenEnhanceChar(3);
         Run("click EnhanceCharUiCtrl.OnClickCharBuySkinSelect _charBuyUi._skinSelectBackSp[2]");
         Assert.Equal("skin2", enhance._charBuyUi._charUiCtrl.GetComponent<Spine.Unity.SkeletonAnimation>().Skeleton.Skin.Name);

@@ -6,6 +6,7 @@ public class EnhanceTests : GameTest
     [Fact]
     public void EnhancingThePlaceLevelsTheSandbagForCoinAndAutoGetForCash()
     {
+        CompleteTutorials(12);
         StartGame();
         ClCtrl.Instance.CoinChange(600 - ClCtrl.Instance.GetCoin());
         ClCtrl.Instance.CashChange(15 - ClCtrl.Instance.GetCash());
@@ -15,13 +16,13 @@ public class EnhanceTests : GameTest
         Assert.Equal(2, ClCtrl.Instance.GetSandbagId());
         Assert.Equal(100, ClCtrl.Instance.GetCoin());
         Assert.Equal("Texture/Sandbag/sandbag2", Find<BattleMainUiCtrl>()._sandbagCtrl._sandbagTx.mainTexture.name);
-        Run("click EnhancePlaceItemUiCtrl#0.OnClickEnhance");
+        Assert.EndsWith("disabled", Refusal("click EnhancePlaceItemUiCtrl#0.OnClickEnhance"));
         Assert.Equal(2, ClCtrl.Instance.GetSandbagId());
 
         Run("click EnhancePlaceItemUiCtrl#1.OnClickEnhance");
         Assert.Equal(1, ClCtrl.Instance.GetAutoGetLv());
         Assert.Equal(5, ClCtrl.Instance.GetCash());
-        Run("click EnhancePlaceItemUiCtrl#1.OnClickEnhance");
+        Assert.EndsWith("disabled", Refusal("click EnhancePlaceItemUiCtrl#1.OnClickEnhance"));
         Assert.Equal(1, ClCtrl.Instance.GetAutoGetLv());
         Assert.Equal(5, ClCtrl.Instance.GetCash());
     }
@@ -29,10 +30,12 @@ public class EnhanceTests : GameTest
     [Fact]
     public void TheLastSandbagLevelsNoFurther()
     {
+        CompleteTutorials(12);
         StartGame();
         ClCtrl.Instance.SetSandbagId(5);
         ClCtrl.Instance.CoinChange(100000);
-        Run("click BattleMainUiCtrl.OnClickEnhanceOfPlace", "click EnhancePlaceItemUiCtrl#0.OnClickEnhance");
+        Run("click BattleMainUiCtrl.OnClickEnhanceOfPlace");
+        Assert.EndsWith("disabled", Refusal("click EnhancePlaceItemUiCtrl#0.OnClickEnhance"));
         Assert.Equal(5, ClCtrl.Instance.GetSandbagId());
         Assert.Equal(100000, ClCtrl.Instance.GetCoin());
     }
@@ -56,8 +59,8 @@ public class EnhanceTests : GameTest
         Assert.Equal("item_gloves_2", enhance._itemInfo._itemSp.spriteName);
 
         ClCtrl.Instance.AddItem(1002);
-        Run("wait 1", "click EnhancePvPItemUiCtrl#0.OnClickUpgradeBtn", "click EnhancePvPUiCtrl.OnClickUpgrade");
-        Assert.Equal("Not enough coin", LastToast());
+        Run("wait 1", "click EnhancePvPItemUiCtrl#0.OnClickUpgradeBtn");
+        Assert.EndsWith("disabled", Refusal("click EnhancePvPUiCtrl.OnClickUpgrade"));
         Assert.Equal(2, ClCtrl.Instance.GetItemListByParts(ItemParts.Gloves)[0].count);
 
         Run("click EnhancePvPUiCtrl.OnClickTap _tapBackSp[5]");
@@ -75,11 +78,11 @@ public class EnhanceTests : GameTest
 
         Run("click EnhancePvPListItemUiCtrl#1.OnClickInvenSizeUp", "click CommonBuyPopUpCtrl.OnClickBuy");
         Assert.Equal(5, ClCtrl.Instance.GetCash());
-        Assert.Equal(6, ClCtrl.Instance.GetInvenSize(ItemParts.Gloves));
+        Assert.Equal(10, ClCtrl.Instance.GetInvenSize(ItemParts.Gloves));
         Assert.Equal("Inventory enlarged", LastToast());
 
-        Run("wait 1", "click EnhancePvPListItemUiCtrl#2.OnClickInvenSizeUp");
+        Assert.EndsWith("disabled", Refusal("click EnhancePvPListItemUiCtrl#2.OnClickInvenSizeUp"));
         Assert.Null(Object.FindObjectOfType<CommonBuyPopUpCtrl>());
-        Assert.Equal(6, ClCtrl.Instance.GetInvenSize(ItemParts.Gloves));
+        Assert.Equal(10, ClCtrl.Instance.GetInvenSize(ItemParts.Gloves));
     }
 }

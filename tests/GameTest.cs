@@ -33,12 +33,22 @@ public abstract class GameTest : IDisposable
         Directory.Delete(ServerDir, true);
     }
 
+    /// <summary>Runs the commands; a tap that the screen refuses fails the test.</summary>
     protected void Run(params string[] commands)
     {
         foreach (string command in commands)
         {
-            Player.Run(command);
+            Assert.Null(Refusal(command));
         }
+    }
+
+    /// <summary>Runs one command and gives the reason the screen refused its tap, if it did.</summary>
+    protected string Refusal(string command)
+    {
+        int before = Log.Count;
+        Player.Run(command);
+        Assert.DoesNotContain(Log.Skip(before), line => line.StartsWith("Error: "));
+        return Log.Skip(before).FirstOrDefault(line => line.StartsWith("click ") && line.Contains(" refused: "));
     }
 
     protected static T Find<T>(int n = 0) where T : Component
@@ -61,11 +71,22 @@ public abstract class GameTest : IDisposable
         return toasts.Length == 0 ? null : toasts[toasts.Length - 1]._msgLb.text;
     }
 
-    /// <summary>A new user's way to the battle screen: agreement, login, start.</summary>
-    protected void StartGame()
+    /// <summary>The way to the login screen: the agreement where it shows (a new user).</summary>
+    protected void StartLogin()
     {
         Player.Start("BattleScene");
-        Run("click LogoUiCtrl.OnClickAgree", "wait 2", "click LoginUiCtrl.OnClickStart", "wait 2");
+        if (Find<LogoUiCtrl>().AgreeGo.activeSelf)
+        {
+            Run("click LogoUiCtrl.OnClickAgree");
+        }
+        Run("wait 2");
+    }
+
+    /// <summary>The way to the battle screen: login, then start.</summary>
+    protected void StartGame()
+    {
+        StartLogin();
+        Run("click LoginUiCtrl.OnClickStart", "wait 2");
         Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
 }

@@ -13,6 +13,7 @@ public class PvPTests : GameTest
 
     void OpenPvP(string teamName)
     {
+        CompleteTutorials(5);
         StartGame();
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5", "click ChallengeMainUiCtrl.OnClickPvPMode",
             "type TeamNamePopUpCtrl._uiInput " + teamName, "click TeamNamePopUpCtrl.OnClickConfirm", "click TeamNameConfirmPopUpCtrl.OnClickConfirm", "wait 0.2");
@@ -34,6 +35,7 @@ public class PvPTests : GameTest
         other["TeamName"] = "Champs";
         other.SaveAsync();
         CreateBots();
+        CompleteTutorials(5);
         StartGame();
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5", "click ChallengeMainUiCtrl.OnClickPvPMode");
         Assert.Equal("A name of 2 to 12 letters", Find<TeamNamePopUpCtrl>()._descLb.text);

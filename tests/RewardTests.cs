@@ -50,7 +50,8 @@ public class RewardTests : GameTest
         Assert.Equal(paid.ToString(), TimeReward._getCntLb.text);
         Assert.InRange((SaveMgr.LoadTimeReward() - DateTime.Now).TotalSeconds, 3590, 3600);
 
-        Run("wait 2.5", "click TimeRewardCtrl.OnClickTakeReward");
+        Run("wait 2.5");
+        Assert.EndsWith("hidden", Refusal("click TimeRewardCtrl.OnClickTakeReward"));
         Assert.Equal(cash + paid, ClCtrl.Instance.GetCash());
         Assert.True(TimeReward._notYetGo.activeSelf);
         Assert.EndsWith("m", TimeReward._remainTimeLb.text.Split(' ')[0]);

@@ -34,16 +34,19 @@ public class ShopTests : GameTest
         Run("click ItemBoxBuyResultPopUpCtrl.OnClickMoveEnhanceUi");
         Assert.Null(UnityEngine.Object.FindObjectOfType<ShopUiCtrl>());
         Assert.NotNull(Find<EnhancePvPUiCtrl>());
+        Assert.True(ClCtrl.Instance.IsUiPopUpActive());
     }
 
     [Fact]
     public void ShortOfCashOrClosingBuysNothing()
     {
         StartGame();
-        Run("click BattleMainUiCtrl.OnClickShop", "click ShopItemUiCtrl#2.OnClickBuy", "click ItemBoxBuyPopUpCtrl.OnClickBuy", "wait 0.7");
-        Assert.Equal("Not enough cash", LastToast());
+        Run("click BattleMainUiCtrl.OnClickShop");
+        Assert.EndsWith("disabled", Refusal("click ShopItemUiCtrl#2.OnClickBuy"));
         Assert.Equal(50, ClCtrl.Instance.GetCash());
-        Run("wait 1", "click ItemBoxBuyPopUpCtrl.OnClickClose");
+        ClCtrl.Instance.CashChange(1000);
+        Run("click ShopItemUiCtrl#2.OnClickBuy", "click ItemBoxBuyPopUpCtrl.OnClickClose");
+        Assert.Equal(1050, ClCtrl.Instance.GetCash());
         Assert.Equal("Purchase cancelled", LastToast());
         Assert.Null(UnityEngine.Object.FindObjectOfType<ItemBoxBuyPopUpCtrl>());
     }
@@ -63,15 +66,24 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void ACharacterBoughtOnceCannotBeBoughtAgain()
+    public void ACharacterBannerIsBoughtAtTheStoreOnce()
     {
         StartGame();
-        ClCtrl.Instance.CashChange(300);
-        Run("click BattleMainUiCtrl.OnClickShop", "click ShopItemUiCtrl#3.OnClickBuy", "click ItemBoxBuyPopUpCtrl.OnClickBuy", "wait 0.7");
+        Run("click BattleMainUiCtrl.OnClickShop");
+        Assert.Equal("$2.99", Items[3]._bannerUi._costLb.text);
+        BecomeInappManager.PayForTest(true);
+        try
+        {
+            Run("click ShopItemUiCtrl#3.OnClickBuy", "wait 0.1");
+        }
+        finally
+        {
+            BecomeInappManager.PayForTest(false);
+        }
         Assert.True(ClCtrl.Instance.IsExistChar(3000));
         Assert.Equal("Beat", Find<RewardTakePopUpCtrl>(1)._descLb.text);
-        Assert.False(ClCtrl.Instance.IsPossibleBuyShopItem(24));
-        Assert.Equal(SettingMgr.Instance._colorData._widgetDisableColor, Items[3]._bannerUi._buyBtnWidget._changeWidget[0].color);
+        Assert.Equal(50, ClCtrl.Instance.GetCash());
+        Assert.EndsWith("disabled", Refusal("click ShopItemUiCtrl#3.OnClickBuy"));
         Assert.Equal(SettingMgr.Instance._colorData._widgetEnableColor, Items[0]._listUi._buyBtnWidget._changeWidget[0].color);
     }
 
@@ -123,19 +135,18 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void OfferwallsGoToTheirPluginAndAVideoItemIsNotMade()
+    public void OfferwallsGoToTheirPlugin()
     {
         StartGame();
         OpenShop(3);
-        Assert.Equal(new[] { "Free cash 1", "Free cash 2" }, Items.Select(ItemName));
-        Run("click ShopItemUiCtrl#1.OnClickBuy", "click ShopItemUiCtrl#0.OnClickBuy");
+        Assert.Equal(new[] { "Free cash 1" }, Items.Select(ItemName));
+        Run("click ShopItemUiCtrl#0.OnClickBuy");
         Assert.Contains("Offerwall 4", Log);
-        Assert.Contains("Error: ShopPayType.View Is Nothing!!", Log);
 
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Korean");
         Run("click ShopUiCtrl.OnClickTap _tapBackSp[3]");
-        Assert.Equal(5, Items.Length);
-        Run("click ShopItemUiCtrl#1.OnClickBuy", "click ShopItemUiCtrl#2.OnClickBuy", "click ShopItemUiCtrl#3.OnClickBuy");
+        Assert.Equal(4, Items.Length);
+        Run("click ShopItemUiCtrl#0.OnClickBuy", "click ShopItemUiCtrl#2.OnClickBuy");
         Assert.Contains("Offerwall 1", Log);
         Assert.Contains("Offerwall 3", Log);
     }

@@ -82,6 +82,7 @@ public class StartTests : GameTest
             Assert.False(Find<LoginUiCtrl>()._touchScreenGo.activeSelf);
             if (isForce)
             {
+                Assert.EndsWith("hidden", Refusal("click NewVerPopUpCtrl.OnClickExit"));
                 return;
             }
             Run("click NewVerPopUpCtrl.OnClickExit");

@@ -57,8 +57,17 @@ public class TutorialTests : GameTest
         Confirm();
         Assert.True(ClCtrl.Instance.IsActiveMenu(TutorialActiveType.CharSelectTap));
         Assert.NotNull(Find<EnhanceCharUiCtrl>());
-        Run("click EnhanceCharUiCtrl.OnClickClose");
+        Run("click EnhanceCharUiCtrl.OnClickExit");
 
+        DropBoxCtrl[] boxes = new DropBoxCtrl[0];
+        for (int i = 0; i < 300 && !boxes.Any(box => box.GetDropBoxData()._dropItemId > 0); i++)
+        {
+            Run("wait 0.1", "click BattleMainUiCtrl.OnClickScreen");
+            boxes = Battle._mainUi._dropBoxRoot.GetComponentsInChildren<DropBoxCtrl>();
+        }
+        Run("wait 1", "click DropBoxCtrl#" + System.Array.FindIndex(boxes, box => box.GetDropBoxData()._dropItemId > 0) + ".OnClickBox", "wait 0.6");
+        Assert.Equal("You got an item! Items and challenges are open now.", Shown());
+        Confirm();
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
         Assert.Equal("Beat the stages of each area to win a title.", Shown());
         Assert.Empty(Engine.Errors);
@@ -95,6 +104,7 @@ public class TutorialTests : GameTest
     [Fact]
     public void BuyingACharacterOpensItsSkillFreeOnce()
     {
+        CompleteTutorials(7);
         StartGame();
         ClCtrl.Instance.CashChange(200);
         Run("click BattleMainUiCtrl.OnClickEnhanceOfChar", "click EnhanceCharUiCtrl.OnClickCharSelect _selectUi[1]._backSp",

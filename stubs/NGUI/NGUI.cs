@@ -1,8 +1,10 @@
 // Stand-in for NGUI: widgets hold their values (text, spriteName, colour, alpha, value, depth) and
 // draw nothing; tweens move from their start to their end over duration and then run their
-// onFinished callbacks; SpringPanel moves a panel at once.
+// onFinished callbacks; a button runs its onClick when the player taps it; SpringPanel moves a
+// panel at once.
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class NGUITools
@@ -16,7 +18,10 @@ public static class NGUITools
     }
 }
 
-/// <summary>A callback; from a view, "Type.Method" names a public method of the nearest component of that type.</summary>
+/// <summary>
+/// A callback; from a view, "Type.Method" names a public method of the nearest component of that
+/// type. A method that takes a UISprite or a GameObject is handed the caller's own, as the prefab binds it.
+/// </summary>
 public class EventDelegate
 {
     public delegate void Callback();
@@ -28,21 +33,35 @@ public class EventDelegate
         _spec = spec;
     }
 
-    public void Execute(GameObject from)
+    public string methodName
     {
-        int dot = _spec.LastIndexOf('.');
-        System.Type type = PrefabView.FindType(_spec.Substring(0, dot));
+        get { return _spec.Substring(_spec.LastIndexOf('.') + 1); }
+    }
+
+    public Component Target(GameObject from)
+    {
+        System.Type type = PrefabView.FindType(_spec.Substring(0, _spec.LastIndexOf('.')));
         Component target = null;
         for (Transform t = from.transform; target == null && t != null; t = t.parent)
         {
             target = t.gameObject.GetComponent(type);
         }
-        if (target == null)
-        {
-            target = from.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type.IsInstanceOfType);
-        }
-        type.GetMethod(_spec.Substring(dot + 1)).Invoke(target, null);
+        return target ?? from.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type.IsInstanceOfType);
     }
+
+    public void Execute(GameObject from)
+    {
+        Component target = Target(from);
+        MethodInfo method = target.GetType().GetMethod(methodName);
+        object[] args = method.GetParameters().Select(p => p.ParameterType == typeof(GameObject) ? from : (object)from.GetComponent(p.ParameterType)).ToArray();
+        method.Invoke(target, args);
+    }
+}
+
+/// <summary>A button: a tap on its object's collider runs onClick.</summary>
+public class UIButton : MonoBehaviour
+{
+    public List<EventDelegate> onClick = new List<EventDelegate>();
 }
 
 public class UIWidget : MonoBehaviour
@@ -92,7 +111,14 @@ public class UIDragScrollView : MonoBehaviour
 
 public class UIProgressBar : UIWidget
 {
-    public float value { get; set; }
+    float _value;
+
+    /// <summary>Held to 0..1, as NGUI holds it.</summary>
+    public float value
+    {
+        get { return _value; }
+        set { _value = Mathf.Clamp01(value); }
+    }
 }
 
 public class UISlider : UIProgressBar { }

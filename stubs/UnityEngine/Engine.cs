@@ -57,13 +57,19 @@ namespace UnityEngine
             _pendingScene = name;
         }
 
-        /// <summary>Clears everything, as a fresh start of the player.</summary>
-        public static void Reset()
+        /// <summary>Ends the game as the engine's quit does: every object is destroyed, with its OnDisable and OnDestroy.</summary>
+        public static void Quit()
         {
             foreach (GameObject root in _roots.ToList())
             {
                 DestroyNow(root);
             }
+        }
+
+        /// <summary>Clears everything, as a fresh start of the player.</summary>
+        public static void Reset()
+        {
+            Quit();
             _coroutines.Clear();
             _destroyQueue.Clear();
             _pendingScene = null;
