@@ -74,28 +74,6 @@ public class PvPTests : GameTest
         Assert.Equal("A new rival", LastToast());
     }
 
-    [Fact]
-    public void APvPBattlePaysTheRoundRewardAndIsSavedOnTheServer()
-    {
-        CreateBots();
-        OpenPvP("Punchers");
-        Character character = ClCtrl.Instance.GetCharacter(1000);
-        character.powerLv = character.hpLv = 9;
-        Run("click PvPSelectUiCtrl.OnClickStart");
-        Assert.Equal(4, ClCtrl.Instance.GetPvPTicketInfo()._ticketCnt);
-        Run("click ChallengeBattleUiCtrl.OnClickStart");
-        for (int i = 0; i < 100 && Object.FindObjectOfType<ChallengeResultUiCtrl>() == null; i++)
-        {
-            Run("wait 1");
-        }
-        Assert.True(Find<ChallengeResultUiCtrl>()._mainUi._winUi.activeSelf);
-        Assert.Equal(60, ClCtrl.Instance.GetCash());
-        Assert.Equal(2, ClCtrl.Instance.GetPvPInfo()._round);
-
-        Run("click ChallengeResultUiCtrl.OnClickConfirm", "wait 0.5");
-        Assert.Equal(1, (int)ParseStore.Objects("PvPPlayerInfo").Single(row => (string)row["TeamName"] == "Punchers")["WinCnt"]);
-    }
-
     void Fight()
     {
         Run("click PvPSelectUiCtrl.OnClickStart", "click ChallengeBattleUiCtrl.OnClickStart");
@@ -104,6 +82,22 @@ public class PvPTests : GameTest
             Run("wait 1");
         }
         Assert.True(Find<ChallengeResultUiCtrl>()._mainUi._winUi.activeSelf);
+    }
+
+    [Fact]
+    public void APvPBattlePaysTheRoundRewardAndIsSavedOnTheServer()
+    {
+        CreateBots();
+        OpenPvP("Punchers");
+        Character character = ClCtrl.Instance.GetCharacter(1000);
+        character.powerLv = character.hpLv = 9;
+        Fight();
+        Assert.Equal(4, ClCtrl.Instance.GetPvPTicketInfo()._ticketCnt);
+        Assert.Equal(60, ClCtrl.Instance.GetCash());
+        Assert.Equal(2, ClCtrl.Instance.GetPvPInfo()._round);
+
+        Run("click ChallengeResultUiCtrl.OnClickConfirm", "wait 0.5");
+        Assert.Equal(1, (int)ParseStore.Objects("PvPPlayerInfo").Single(row => (string)row["TeamName"] == "Punchers")["WinCnt"]);
     }
 
     [Fact]
