@@ -7,6 +7,12 @@ using Xunit;
 
 public class AccountTests : GameTest
 {
+    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
+    public AccountTests()
+    {
+        CompleteAllTutorials();
+    }
+
     [Fact]
     public void AFreeFacebookIdIsLinkedToThisUser()
     {
@@ -47,6 +53,7 @@ public class AccountTests : GameTest
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-data").FullName);
         StartGame();
         Assert.Equal(0, ClCtrl.Instance.GetCoin());
+        ConfirmTutorial();
         Run("click TopUiCtrl.OnClickSetting", "click SettingUiCtrl.OnClickFaceBook", "wait 0.2");
         Assert.NotNull(Find<FaceBookLinkPopUpCtrl>());
         Run("click FaceBookLinkPopUpCtrl.OnClickLoad", "wait 0.2");
@@ -71,8 +78,12 @@ public class AccountTests : GameTest
 
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Directory.CreateTempSubdirectory("game-data").FullName);
         StartLogin();
-        Run("click LoginUiCtrl.OnClickFaceBook", "wait 0.2", "click FaceBookLinkPopUpCtrl.OnClickSave", "wait 0.2");
+        Run("click LoginUiCtrl.OnClickFaceBook", "wait 0.2");
+        Assert.EndsWith("no such button", Refusal("click FaceBookLinkPopUpCtrl.OnClickExitBase"));
+        Run("click FaceBookLinkPopUpCtrl.OnClickSave", "wait 0.2");
         Assert.Equal("This game is linked now", LastToast());
+        Run("click LoginUiCtrl.OnClickStart", "wait 2");
+        Assert.NotNull(Find<BattleMainUiCtrl>());
         Assert.Equal("fb-333", SaveMgr.LoadFaceBookId());
         Assert.Equal("", (string)ParseStore.Objects("UserInfo").Single(row => (string)row["UserId"] == first)["FaceBookId"]);
         Assert.Equal("fb-333", (string)ParseStore.Objects("UserInfo").Single(row => (string)row["UserId"] == ParseUser.CurrentUser.ObjectId)["FaceBookId"]);
@@ -92,6 +103,7 @@ public class AccountTests : GameTest
         Assert.Equal(100, ClCtrl.Instance.GetCash());
         Assert.Equal("Coupon reward", Find<RewardTakePopUpCtrl>()._titleLb.text);
         Assert.Equal("", coupon._uiInput.value);
+        Run("click RewardTakePopUpCtrl.OnClickConfirm");
 
         Run("type CouponUiCtrl._uiInput WELCOME100", "click CouponUiCtrl.OnClickOk");
         Assert.Equal("Coupon already used", LastToast());

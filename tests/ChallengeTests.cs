@@ -5,6 +5,12 @@ using Xunit;
 
 public class ChallengeTests : GameTest
 {
+    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
+    public ChallengeTests()
+    {
+        CompleteAllTutorials();
+    }
+
     ChallengeSelectUiCtrl Select
     {
         get { return Find<ChallengeSelectUiCtrl>(); }
@@ -12,7 +18,6 @@ public class ChallengeTests : GameTest
 
     void OpenChallenge()
     {
-        CompleteTutorials(5);
         StartGame();
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
     }
@@ -40,7 +45,6 @@ public class ChallengeTests : GameTest
     [Fact]
     public void StartingSpendsATicketAndAWeakPartyLosesTheBattle()
     {
-        CompleteTutorials(5);
         StartGame();
         ClCtrl.Instance.GetChallengeBaseInfo().stageId = 6;
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
@@ -71,7 +75,6 @@ public class ChallengeTests : GameTest
     [Fact]
     public void AStrongPartyWinsAndMovesToTheNextStage()
     {
-        CompleteTutorials(5);
         StartGame();
         Character character = ClCtrl.Instance.GetCharacter(1000);
         character.powerLv = character.hpLv = 9;

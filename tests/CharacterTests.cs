@@ -4,6 +4,12 @@ using Xunit;
 
 public class CharacterTests : GameTest
 {
+    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
+    public CharacterTests()
+    {
+        CompleteAllTutorials();
+    }
+
     EnhanceCharUiCtrl OpenEnhanceChar(int selectIdx)
     {
         Run("click BattleMainUiCtrl.OnClickEnhanceOfChar", "click EnhanceCharUiCtrl.OnClickCharSelect _selectUi[" + selectIdx + "]._backSp");
@@ -13,7 +19,6 @@ public class CharacterTests : GameTest
     [Fact]
     public void BuyingACharacterSpendsCashAndBringsItToTheBattle()
     {
-        CompleteTutorials(7);
         StartGame();
         ClCtrl.Instance.CashChange(300 - ClCtrl.Instance.GetCash());
         EnhanceCharUiCtrl enhance = OpenEnhanceChar(1);
@@ -26,13 +31,12 @@ public class CharacterTests : GameTest
         Assert.Equal("Mask bought", LastToast());
         Assert.True(enhance._charViewUi._rootGo.activeSelf);
         Assert.Equal(2, Find<BattleMainUiCtrl>()._mainUi._userRoot.GetComponentsInChildren<CharCtrl>().Length);
-        Assert.Equal("Mask", Find<RewardTakePopUpCtrl>(1)._descLb.text);
+        Assert.Equal("Mask", Find<RewardTakePopUpCtrl>()._descLb.text);
     }
 
     [Fact]
     public void ShortOfCashOrClosingBuysNothing()
     {
-        CompleteTutorials(7);
         StartGame();
         ClCtrl.Instance.CashChange(300 - ClCtrl.Instance.GetCash());
         OpenEnhanceChar(4);
@@ -94,7 +98,6 @@ public class CharacterTests : GameTest
     [Fact]
     public void SkinsArePreviewedBoughtAndEquipped()
     {
-        CompleteTutorials(7);
         StartGame();
         ClCtrl.Instance.CashChange(500 - ClCtrl.Instance.GetCash());
         EnhanceCharUiCtrl enhance = OpenEnhanceChar(0);
@@ -102,7 +105,7 @@ public class CharacterTests : GameTest
         Assert.Equal("skin1", enhance._charViewUi._charUiCtrl.GetComponent<Spine.Unity.SkeletonAnimation>().Skeleton.Skin.Name);
         Assert.True(enhance._charViewUi._skinBuyBtn.activeSelf);
 
-        Run("click EnhanceCharUiCtrl.OnClickSkinBuy", "click CharSkinBuyPopUpCtrl.OnClickBuy");
+        Run("click EnhanceCharUiCtrl.OnClickSkinBuy", "click CharSkinBuyPopUpCtrl.OnClickBuy", "click RewardTakePopUpCtrl.OnClickConfirm");
         Character character = ClCtrl.Instance.GetCharacter(1000);
         Assert.True(character.hasSkin1);
         Assert.Equal(400, ClCtrl.Instance.GetCash());

@@ -3,10 +3,15 @@ using Xunit;
 
 public class EnhanceTests : GameTest
 {
+    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
+    public EnhanceTests()
+    {
+        CompleteAllTutorials();
+    }
+
     [Fact]
     public void EnhancingThePlaceLevelsTheSandbagForCoinAndAutoGetForCash()
     {
-        CompleteTutorials(12);
         StartGame();
         ClCtrl.Instance.CoinChange(600 - ClCtrl.Instance.GetCoin());
         ClCtrl.Instance.CashChange(15 - ClCtrl.Instance.GetCash());
@@ -30,7 +35,6 @@ public class EnhanceTests : GameTest
     [Fact]
     public void TheLastSandbagLevelsNoFurther()
     {
-        CompleteTutorials(12);
         StartGame();
         ClCtrl.Instance.SetSandbagId(5);
         ClCtrl.Instance.CoinChange(100000);

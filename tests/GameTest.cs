@@ -38,7 +38,8 @@ public abstract class GameTest : IDisposable
     {
         foreach (string command in commands)
         {
-            Assert.Null(Refusal(command));
+            string refusal = Refusal(command);
+            Assert.True(refusal == null, refusal);
         }
     }
 
@@ -59,10 +60,27 @@ public abstract class GameTest : IDisposable
     /// <summary>Completes tutorials in the save before the game starts, as a user who went through them.</summary>
     protected static void CompleteTutorials(params int[] ids)
     {
+        CompleteTutorials(id => Array.IndexOf(ids, id) >= 0);
+    }
+
+    /// <summary>Completes every tutorial in the save, as a user who went through them all.</summary>
+    protected static void CompleteAllTutorials()
+    {
+        CompleteTutorials(id => true);
+    }
+
+    static void CompleteTutorials(Func<int, bool> isComplete)
+    {
         TutorialData data = new TutorialData();
         data.Init();
-        data._tutorialList.ForEach(item => item._isComplete = Array.IndexOf(ids, item._id) >= 0);
+        data._tutorialList.ForEach(item => item._isComplete = isComplete(item._id));
         SaveMgr.SaveTutorialData(data);
+    }
+
+    /// <summary>The OK of the tutorial step that shows, once its buttons come after their delay.</summary>
+    protected void ConfirmTutorial()
+    {
+        Run("wait 0.6", "click TutorialPopUpCtrl.OnClickConfirm");
     }
 
     protected static string LastToast()
@@ -82,11 +100,15 @@ public abstract class GameTest : IDisposable
         Run("wait 2");
     }
 
-    /// <summary>The way to the battle screen: login, then start.</summary>
+    /// <summary>The way to the battle screen: login, then start, then the OK of the gift where it shows (a new user).</summary>
     protected void StartGame()
     {
         StartLogin();
         Run("click LoginUiCtrl.OnClickStart", "wait 2");
+        if (UnityEngine.Object.FindObjectOfType<RewardTakePopUpCtrl>() != null)
+        {
+            Run("click RewardTakePopUpCtrl.OnClickConfirm");
+        }
         Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
     }
 }

@@ -4,6 +4,12 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
+    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
+    public MenuTests()
+    {
+        CompleteAllTutorials();
+    }
+
     AudioSource Bgm
     {
         get { return GameObject.FindWithTag("Audio").GetComponent<AudioSource>(); }
@@ -85,7 +91,7 @@ public class MenuTests : GameTest
         Assert.Equal(cash + 30, ClCtrl.Instance.GetCash());
         Assert.Equal("Accepted", Find<SettingUiCtrl>()._fbLikeBtnLb.text);
 
-        Run("click SettingUiCtrl.OnClickExit", "click TopUiCtrl.OnClickSetting");
+        Run("click RewardTakePopUpCtrl.OnClickConfirm", "click SettingUiCtrl.OnClickExit", "click TopUiCtrl.OnClickSetting");
         Assert.True(SaveMgr.IsFaceBookLike());
         Assert.False(Find<SettingUiCtrl>()._fbLikeBtn._colliderList[0].enabled);
     }
@@ -114,9 +120,9 @@ public class MenuTests : GameTest
         Run("click SettingUiCtrl.OnClickAlbumView");
         AlbumUiCtrl album = Find<AlbumUiCtrl>();
         AlbumCharUiCtrl chars = Find<AlbumCharUiCtrl>();
-        Run("click AlbumCharUiCtrl.OnClickCharSelect _selectUi[1]._backSp", "click AlbumCharUiCtrl.OnClickCharBuy", "click CharBuyPopUpCtrl.OnClickBuy");
+        Run("click AlbumCharUiCtrl.OnClickCharSelect _selectUi[1]._backSp", "click AlbumCharUiCtrl.OnClickCharBuy", "click CharBuyPopUpCtrl.OnClickBuy", "click RewardTakePopUpCtrl.OnClickConfirm");
         Assert.True(ClCtrl.Instance.IsExistChar(2000));
-        Run("click AlbumCharUiCtrl.OnClickCharSkinSelect _charUi._skinSelectBackSp[1]", "click AlbumCharUiCtrl.OnClickCharBuy", "click CharSkinBuyPopUpCtrl.OnClickBuy");
+        Run("click AlbumCharUiCtrl.OnClickCharSkinSelect _charUi._skinSelectBackSp[1]", "click AlbumCharUiCtrl.OnClickCharBuy", "click CharSkinBuyPopUpCtrl.OnClickBuy", "click RewardTakePopUpCtrl.OnClickConfirm");
         Assert.True(ClCtrl.Instance.GetCharacter(2000).hasSkin1);
         Run("click AlbumCharUiCtrl.OnClickCharSkinSelect _charUi._skinSelectBackSp[0]", "click AlbumCharUiCtrl.OnClickEquipSkin");
         Assert.Equal(0, ClCtrl.Instance.GetCharacter(2000).equipSkin);

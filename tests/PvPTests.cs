@@ -5,6 +5,12 @@ using Xunit;
 
 public class PvPTests : GameTest
 {
+    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
+    public PvPTests()
+    {
+        CompleteAllTutorials();
+    }
+
     void CreateBots()
     {
         Player.Start("NetworkScene");
@@ -13,10 +19,9 @@ public class PvPTests : GameTest
 
     void OpenPvP(string teamName)
     {
-        CompleteTutorials(5);
         StartGame();
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5", "click ChallengeMainUiCtrl.OnClickPvPMode",
-            "type TeamNamePopUpCtrl._uiInput " + teamName, "click TeamNamePopUpCtrl.OnClickConfirm", "click TeamNameConfirmPopUpCtrl.OnClickConfirm", "wait 0.2");
+            "type TeamNamePopUpCtrl._uiInput " + teamName, "click TeamNamePopUpCtrl.OnClickConfirm", "click TeamNameConfirmPopUpCtrl.OnClickConfirm", "wait 0.2", "click PvPMsgPopUpCtrl.OnClickExitBase");
     }
 
     [Fact]
@@ -35,7 +40,6 @@ public class PvPTests : GameTest
         other["TeamName"] = "Champs";
         other.SaveAsync();
         CreateBots();
-        CompleteTutorials(5);
         StartGame();
         Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5", "click ChallengeMainUiCtrl.OnClickPvPMode");
         Assert.Equal("A name of 2 to 12 letters", Find<TeamNamePopUpCtrl>()._descLb.text);

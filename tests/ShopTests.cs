@@ -6,6 +6,12 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
+    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
+    public ShopTests()
+    {
+        CompleteAllTutorials();
+    }
+
     ShopItemUiCtrl[] Items
     {
         get { return Find<ShopUiCtrl>()._listRootGo.GetComponentsInChildren<ShopItemUiCtrl>(); }
@@ -81,7 +87,7 @@ public class ShopTests : GameTest
             BecomeInappManager.PayForTest(false);
         }
         Assert.True(ClCtrl.Instance.IsExistChar(3000));
-        Assert.Equal("Beat", Find<RewardTakePopUpCtrl>(1)._descLb.text);
+        Assert.Equal("Beat", Find<RewardTakePopUpCtrl>()._descLb.text);
         Assert.Equal(50, ClCtrl.Instance.GetCash());
         Assert.EndsWith("disabled", Refusal("click ShopItemUiCtrl#3.OnClickBuy"));
         Assert.Equal(SettingMgr.Instance._colorData._widgetEnableColor, Items[0]._listUi._buyBtnWidget._changeWidget[0].color);
@@ -118,7 +124,7 @@ public class ShopTests : GameTest
             BecomeInappManager.PayForTest(false);
         }
         Assert.Equal(150, ClCtrl.Instance.GetCash());
-        Assert.Equal("100", Find<RewardTakePopUpCtrl>(1)._descLb.text);
+        Assert.Equal("100", Find<RewardTakePopUpCtrl>()._descLb.text);
         Assert.Equal(150L, ParseStore.Objects("UserInfo").Single()["Cash"]);
     }
 

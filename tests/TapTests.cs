@@ -1,3 +1,4 @@
+using Parse;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +26,9 @@ public class TapTests : GameTest
         Assert.EndsWith("disabled", Refusal("click EnhanceCharUiCtrl.OnClickCharSelect _selectUi[1]._backSp"));
         Run("click EnhanceCharUiCtrl.OnClickExit", "click TopUiCtrl.OnClickSetting");
         Assert.EndsWith("disabled", Refusal("click SettingUiCtrl.OnClickFaceBookLike"));
-        Run("click SettingUiCtrl.OnClickMail", "click MailItemUiCtrl#0.OnClickAccept");
+        Run("click SettingUiCtrl.OnClickAlbumView");
+        Assert.EndsWith("disabled", Refusal("click AlbumCharUiCtrl.OnClickCharSelect _selectUi[1]._backSp"));
+        Run("click AlbumUiCtrl.OnClickExit", "click TopUiCtrl.OnClickSetting", "click SettingUiCtrl.OnClickMail", "click MailItemUiCtrl#0.OnClickAccept");
         Assert.EndsWith("disabled", Refusal("click MailItemUiCtrl#0.OnClickAccept"));
         Assert.Equal("no such button", Refusal("click MailUiCtrl.OnClickAccept").Split(": ")[1]);
 
@@ -33,12 +36,33 @@ public class TapTests : GameTest
         Run("gui PvP Bot Create", "wait 0.2");
         CompleteTutorials(1, 3, 5);
         StartGame();
-        Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5", "click ChallengeSelectUiCtrl.OnClickRightBtn", "wait 0.5");
+        Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
+        ConfirmTutorial();
+        Run("click ChallengeSelectUiCtrl.OnClickRightBtn", "wait 0.5");
         Assert.EndsWith("disabled", Refusal("click ChallengeSelectUiCtrl.OnClickStartBtn"));
         ClCtrl.Instance.CashChange(-ClCtrl.Instance.GetCash());
         Run("click ChallengeMainUiCtrl.OnClickPvPMode", "type TeamNamePopUpCtrl._uiInput Punchers", "click TeamNamePopUpCtrl.OnClickConfirm",
-            "click TeamNameConfirmPopUpCtrl.OnClickConfirm", "wait 0.2");
+            "click TeamNameConfirmPopUpCtrl.OnClickConfirm", "wait 0.2", "click PvPMsgPopUpCtrl.OnClickExitBase");
         Assert.EndsWith("disabled", Refusal("click PvPSelectUiCtrl.OnClickChange"));
+    }
+
+    [Fact]
+    public void APopUpOrAScreenTakesTheTapsOnWhatLiesUnderIt()
+    {
+        CompleteTutorials(1, 3);
+        StartGame();
+        Run("click BattleMainUiCtrl.OnClickEnhanceOfItem");
+        Assert.EndsWith("covered by EnhancePvPUi", Refusal("click BattleMainUiCtrl.OnClickShop"));
+        Assert.EndsWith("covered by EnhancePvPUi", Refusal("click BattleMainUiCtrl.OnClickScreen"));
+        Run("click TopUiCtrl.OnClickSetting", "click SettingUiCtrl.OnClickExit", "click EnhancePvPUiCtrl.OnClickClose", "click BattleMainUiCtrl.OnClickShop");
+        Assert.NotNull(Find<ShopUiCtrl>());
+
+        NetworkInfo info = ParseObject.Create<NetworkInfo>();
+        info["Rev"] = 2;
+        info["IsForce"] = true;
+        info.SaveAsync();
+        StartLogin();
+        Assert.EndsWith("covered by NewVerPopUp", Refusal("click LoginUiCtrl.OnClickStart"));
     }
 
     [Fact]

@@ -15,11 +15,6 @@ public class TutorialTests : GameTest
         return shown == null ? null : shown._descLb.text;
     }
 
-    void Confirm()
-    {
-        Run("wait 0.6", "click TutorialPopUpCtrl.OnClickConfirm");
-    }
-
     BattleMainUiCtrl Battle
     {
         get { return Find<BattleMainUiCtrl>(); }
@@ -30,14 +25,15 @@ public class TutorialTests : GameTest
     {
         StartGame();
         Assert.Equal("Tap the screen and your fighter punches the sandbag.", Shown());
-        Confirm();
+        ConfirmTutorial();
         Assert.Null(Shown());
 
         long coin = ClCtrl.Instance.GetCoin();
         Run("click BattleMainUiCtrl.OnClickScreen");
         Assert.Equal("Nice punch! Here is some coin.", Shown());
         Assert.Equal(coin + 100, ClCtrl.Instance.GetCoin());
-        Confirm();
+        Run("click RewardTakePopUpCtrl.OnClickConfirm");
+        ConfirmTutorial();
 
         for (int i = 0; i < 100 && Shown() == null; i++)
         {
@@ -45,7 +41,7 @@ public class TutorialTests : GameTest
         }
         Assert.Equal("Out of breath? The Fire Punch skill is open.", Shown());
         Assert.Null(Object.FindObjectOfType<ActSkillOnceUiCtrl>());
-        Confirm();
+        ConfirmTutorial();
         ActSkillOnceUiCtrl fire = Find<ActSkillOnceUiCtrl>();
         Assert.NotNull(fire.GetComponentInChildren<FrameAnim>());
 
@@ -54,7 +50,8 @@ public class TutorialTests : GameTest
             "click EnhanceCharItemUiCtrl#0.OnClickEnhance", "click EnhanceCharItemUiCtrl#0.OnClickEnhance",
             "click EnhanceCharUiCtrl.OnClickExit");
         Assert.Equal("Enhance more: new fighters can be bought now.", Shown());
-        Confirm();
+        Run("click RewardTakePopUpCtrl.OnClickConfirm");
+        ConfirmTutorial();
         Assert.True(ClCtrl.Instance.IsActiveMenu(TutorialActiveType.CharSelectTap));
         Assert.NotNull(Find<EnhanceCharUiCtrl>());
         Run("click EnhanceCharUiCtrl.OnClickExit");
@@ -67,8 +64,8 @@ public class TutorialTests : GameTest
         }
         Run("wait 1", "click DropBoxCtrl#" + System.Array.FindIndex(boxes, box => box.GetDropBoxData()._dropItemId > 0) + ".OnClickBox", "wait 0.6");
         Assert.Equal("You got an item! Items and challenges are open now.", Shown());
-        Confirm();
-        Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
+        ConfirmTutorial();
+        Run("click EnhancePvPUiCtrl.OnClickClose", "click BattleMainUiCtrl.OnClickPvP", "wait 0.5");
         Assert.Equal("Beat the stages of each area to win a title.", Shown());
         Assert.Empty(Engine.Errors);
     }
@@ -80,10 +77,11 @@ public class TutorialTests : GameTest
         Color disabled = SettingMgr.Instance._colorData._widgetDisableColor;
         Assert.Equal(disabled, Battle._bottomUi._sandbagWidget._changeWidget[0].color);
         Assert.Equal(disabled, Battle._bottomUi._pvpWidget._changeWidget[0].color);
+        ConfirmTutorial();
         Run("click BattleMainUiCtrl.OnClickEnhanceOfChar");
         Assert.Equal(disabled, Find<EnhanceCharUiCtrl>()._selectTapWidget._changeWidget[0].color);
 
-        CompleteTutorials(5, 7, 12);
+        CompleteTutorials(1, 5, 7, 12);
         StartGame();
         Color enabled = SettingMgr.Instance._colorData._widgetEnableColor;
         Assert.Equal(enabled, Battle._bottomUi._sandbagWidget._changeWidget[0].color);
@@ -104,15 +102,14 @@ public class TutorialTests : GameTest
     [Fact]
     public void BuyingACharacterOpensItsSkillFreeOnce()
     {
-        CompleteTutorials(7);
+        CompleteTutorials(1, 7);
         StartGame();
         ClCtrl.Instance.CashChange(200);
         Run("click BattleMainUiCtrl.OnClickEnhanceOfChar", "click EnhanceCharUiCtrl.OnClickCharSelect _selectUi[1]._backSp",
-            "click EnhanceCharUiCtrl.OnClickCharBuy", "click CharBuyPopUpCtrl.OnClickBuy", "click EnhanceCharUiCtrl.OnClickExit");
-        Confirm();
+            "click EnhanceCharUiCtrl.OnClickCharBuy", "click CharBuyPopUpCtrl.OnClickBuy", "click RewardTakePopUpCtrl.OnClickConfirm", "click EnhanceCharUiCtrl.OnClickExit");
         Assert.Equal("Mask joined! Its Big Mask skill is open, free this once.", Shown());
         long cash = ClCtrl.Instance.GetCash();
-        Confirm();
+        ConfirmTutorial();
         Assert.True(ClCtrl.Instance.GetActSkillStatus(ActSkillType.BigMask));
         Assert.Equal(cash, ClCtrl.Instance.GetCash());
     }
@@ -149,6 +146,7 @@ public class TutorialTests : GameTest
     [Fact]
     public void TheBoxTutorialFiresOnTheThirdBoxOnly()
     {
+        CompleteTutorials(1, 2, 3);
         StartGame();
         for (int i = 0; i < 200 && Battle._mainUi._dropBoxRoot.GetComponentsInChildren<DropBoxCtrl>().Count(box => box.GetDropBoxData()._dropItemId < 0) < 3; i++)
         {
