@@ -7,12 +7,6 @@ using Xunit;
 
 public class AccountTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public AccountTests()
-    {
-        CompleteAllTutorials();
-    }
-
     [Fact]
     public void AFreeFacebookIdIsLinkedToThisUser()
     {

@@ -5,12 +5,6 @@ using Xunit;
 
 public class BattleTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public BattleTests()
-    {
-        CompleteAllTutorials();
-    }
-
     BattleMainUiCtrl Battle
     {
         get { return Find<BattleMainUiCtrl>(); }

@@ -5,12 +5,6 @@ using Xunit;
 
 public class ChallengeTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public ChallengeTests()
-    {
-        CompleteAllTutorials();
-    }
-
     ChallengeSelectUiCtrl Select
     {
         get { return Find<ChallengeSelectUiCtrl>(); }

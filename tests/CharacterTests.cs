@@ -4,12 +4,6 @@ using Xunit;
 
 public class CharacterTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public CharacterTests()
-    {
-        CompleteAllTutorials();
-    }
-
     EnhanceCharUiCtrl OpenEnhanceChar(int selectIdx)
     {
         Run("click BattleMainUiCtrl.OnClickEnhanceOfChar", "click EnhanceCharUiCtrl.OnClickCharSelect _selectUi[" + selectIdx + "]._backSp");

@@ -3,12 +3,6 @@ using Xunit;
 
 public class EnhanceTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public EnhanceTests()
-    {
-        CompleteAllTutorials();
-    }
-
     [Fact]
     public void EnhancingThePlaceLevelsTheSandbagForCoinAndAutoGetForCash()
     {

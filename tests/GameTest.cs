@@ -24,6 +24,8 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_LANGUAGE", null);
         UnityEngine.Random.InitState(1);
         Player = new GamePlayer(Log.Add);
+        // A user who went through the tutorials, unless the test saves its own: no step covers the screen.
+        CompleteTutorials(id => true);
     }
 
     /// <summary>The scene stays until the next test starts, as the game's own InitScene finds it.</summary>
@@ -57,16 +59,10 @@ public abstract class GameTest : IDisposable
         return (T)GamePlayer.Find(typeof(T).Name + "#" + n);
     }
 
-    /// <summary>Completes tutorials in the save before the game starts, as a user who went through them.</summary>
+    /// <summary>Saves these tutorials, and only these, as completed before the game starts.</summary>
     protected static void CompleteTutorials(params int[] ids)
     {
         CompleteTutorials(id => Array.IndexOf(ids, id) >= 0);
-    }
-
-    /// <summary>Completes every tutorial in the save, as a user who went through them all.</summary>
-    protected static void CompleteAllTutorials()
-    {
-        CompleteTutorials(id => true);
     }
 
     static void CompleteTutorials(Func<int, bool> isComplete)

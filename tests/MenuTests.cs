@@ -4,12 +4,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public MenuTests()
-    {
-        CompleteAllTutorials();
-    }
-
     AudioSource Bgm
     {
         get { return GameObject.FindWithTag("Audio").GetComponent<AudioSource>(); }

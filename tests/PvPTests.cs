@@ -5,12 +5,6 @@ using Xunit;
 
 public class PvPTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public PvPTests()
-    {
-        CompleteAllTutorials();
-    }
-
     void CreateBots()
     {
         Player.Start("NetworkScene");

@@ -5,12 +5,6 @@ using Xunit;
 
 public class RewardTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public RewardTests()
-    {
-        CompleteAllTutorials();
-    }
-
     TimeRewardCtrl TimeReward
     {
         get { return Find<BattleMainUiCtrl>()._timeRewardCtrl; }

@@ -6,12 +6,6 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public ShopTests()
-    {
-        CompleteAllTutorials();
-    }
-
     ShopItemUiCtrl[] Items
     {
         get { return Find<ShopUiCtrl>()._listRootGo.GetComponentsInChildren<ShopItemUiCtrl>(); }

@@ -5,12 +5,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-    /// <summary>A user who went through the tutorials: no step of theirs covers the screen.</summary>
-    public StartTests()
-    {
-        CompleteAllTutorials();
-    }
-
     [Fact]
     public void FirstStartShowsTheAgreementThenTheLogin()
     {

@@ -4,6 +4,12 @@ using Xunit;
 
 public class TutorialTests : GameTest
 {
+    /// <summary>A new user, who has done no tutorial, unless the test saves its own.</summary>
+    public TutorialTests()
+    {
+        CompleteTutorials();
+    }
+
     TutorialPopUpCtrl Tutorial
     {
         get { return Find<TutorialPopUpCtrl>(); }
