@@ -49,7 +49,6 @@ public class TapTests : GameTest
     [Fact]
     public void APopUpOrAScreenTakesTheTapsOnWhatLiesUnderIt()
     {
-        CompleteTutorials(1, 3);
         StartGame();
         Run("click BattleMainUiCtrl.OnClickEnhanceOfItem");
         Assert.EndsWith("covered by EnhancePvPUi", Refusal("click BattleMainUiCtrl.OnClickShop"));
