@@ -49,10 +49,14 @@ public class ChallengeBattleUiCtrl : UiCtrl
         // 파티 생성
         CreateParty();
 
-        // 캐릭터 순서 정렬
-        SortChar();
+        // PvP sorts and shows the parties in the GetPvPEnemy callback, once the enemy has come.
+        if (_uiData._mode == ChallengeMode.Challenge)
+        {
+            // 캐릭터 순서 정렬
+            SortChar();
 
-        UpdateUi();
+            UpdateUi();
+        }
     }
 
     /// <summary>
@@ -164,6 +168,8 @@ public class ChallengeBattleUiCtrl : UiCtrl
                         charCtrl.Init(charCtrlData);
                         _enemyParty.Add(charCtrl);       // 적 파티에 추가
                     }
+                    SortChar();
+                    UpdateUi();
                 }
                 else
                 {
@@ -179,13 +185,13 @@ public class ChallengeBattleUiCtrl : UiCtrl
     // 정렬
     private void SortChar()
     {
-        // The fight order is fixed here, and index 0 of each party fights first.
+        // The fight order is fixed here: the lowest total point is index 0 and fights first.
         _userParty.Sort((left, right) => {
-            return (left.GetPvPChar()._finalStat.GetTotalPoint() >= right.GetPvPChar()._finalStat.GetTotalPoint()) ? 0 : -1;
+            return left.GetPvPChar()._finalStat.GetTotalPoint().CompareTo(right.GetPvPChar()._finalStat.GetTotalPoint());
         });
 
         _enemyParty.Sort((left, right) => {
-            return (left.GetPvPChar()._finalStat.GetTotalPoint() >= right.GetPvPChar()._finalStat.GetTotalPoint()) ? 0 : -1;
+            return left.GetPvPChar()._finalStat.GetTotalPoint().CompareTo(right.GetPvPChar()._finalStat.GetTotalPoint());
         });
     }
 

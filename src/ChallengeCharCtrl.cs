@@ -157,8 +157,8 @@ public class ChallengeCharCtrl : MonoBehaviour
             GetDmgCtrl(atkData._atkType).Init(atkData._damage.ToString(), pos);
             GetDmgEffect().Init(pos);
 
-            // Death is handled only on the hit that lands; later hits reach here again with HP at
-            // 0 and call the death callback again.
+            // Death is handled on the hit that takes the last HP; the die callback moves the
+            // fight to the next member, so no later hit reaches this fighter.
             if (_nowHp <= 0)
             {
                 // Set before the callback so the attack loop and CharAtk stop for this fighter.
@@ -227,8 +227,8 @@ public class ChallengeCharCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Each switch to Battle starts a new attack coroutine; repeated calls run several loops at
-    /// once.
+    /// Each switch to Battle starts a new attack coroutine. The Wait before it comes from the die
+    /// callback inside this fighter's own attack, whose loop then ends.
     /// </summary>
     public void StateChange(ChallengeCharState state)
     {

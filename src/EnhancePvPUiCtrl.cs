@@ -337,15 +337,16 @@ public class EnhancePvPUiCtrl : EnhanceSubUiCtrl
             int invenSizeIdx = SettingMgr.Instance._settingData._dataInfo._invenSizeLvId;
             int invenSizeLvIdx = ClCtrl.Instance.GetInvenSizeLv(_selectParts);
             // One more row is added with an empty id list and idx at or above listCount, which
-            // ActivateListItem turns into the inventory-expand row. idx is not advanced here.
+            // ActivateListItem turns into the inventory-expand row.
             if (!DbSingleton<LevelDbMgr>.Instance.IsMaxLv(invenSizeIdx, invenSizeLvIdx))
             {
                 idList.Clear();
                 ActivateListItem(idList, idx, listCount);
+                idx++;
             }
 
             // 未使用リストアイテムを非アクティブ化
-            for (int i = idx + 1; i < _itemList.Count; i++)
+            for (int i = idx; i < _itemList.Count; i++)
             {
                 NGUITools.SetActive(_itemList[i].gameObject, false);
             }
@@ -455,17 +456,18 @@ public class EnhancePvPUiCtrl : EnhanceSubUiCtrl
             // Walks at most 10 grades forward to find the next upgradable or equipped grade of the
             // same item.
             int loopCnt = 10;
+            int checkId = _itemId;
             for (int i = 0; i < loopCnt; i++)
             {
-                if (_itemId < 0)
+                if (checkId < 0)
                 {
                     break;
                 }
 
-                ItemDbData itemDbData = DbSingleton<ItemDbMgr>.Instance.GetDbData(_itemId);
+                ItemDbData itemDbData = DbSingleton<ItemDbMgr>.Instance.GetDbData(checkId);
                 int nextIdx = itemDbData.nextGradeId;
-                // Only a negative nextGradeId stops the walk here.
-                if (nextIdx < 0)
+                // A nextGradeId of zero or less marks the top grade and stops the walk.
+                if (nextIdx <= 0)
                 {
                     break;
                 }
@@ -476,6 +478,7 @@ public class EnhancePvPUiCtrl : EnhanceSubUiCtrl
                     _itemId = nextIdx;
                     break;
                 }
+                checkId = nextIdx;
             }
         }
         UpdateUi();

@@ -15,6 +15,7 @@ public class ItemBoxBuyPopUpCtrl : PopUpCtrl
     public UILabel _costLb;
 
     ItemBoxBuyPopUpData _popUpData;
+    bool _isBuy;
 
     public override void Activate(PopUpData popUpData)
     {
@@ -42,6 +43,12 @@ public class ItemBoxBuyPopUpCtrl : PopUpCtrl
 
     public void OnClickBuy()
     {
+        // A click while the bought box opens buys nothing more.
+        if (_isBuy)
+        {
+            return;
+        }
+
         // The button effect plays on every click, even when cash is short.
         FrameAnim btnEffect = PrefabFunc.InstantiatePrefab(SfxId.BtnEffect, _effectRoot)
                                         .GetComponent<FrameAnim>();
@@ -51,6 +58,7 @@ public class ItemBoxBuyPopUpCtrl : PopUpCtrl
         // CloseDelay.
         if (ClCtrl.Instance.GetCash() >= _popUpData._shopDbData.cost)
         {
+            _isBuy = true;
             StartCoroutine(CloseDelay());
         }
         else
@@ -68,7 +76,6 @@ public class ItemBoxBuyPopUpCtrl : PopUpCtrl
         PrefabFunc.InstantiatePrefab(SpineId.ItemBox, _iconSp.gameObject);
         SoundMgr.Instance.PlaySound("ItemBuy");
         
-        // A second click during this wait starts another coroutine and runs _cb again.
         yield return new WaitForSeconds(0.66f);
         
         _popUpData._cb();

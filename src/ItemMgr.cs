@@ -131,7 +131,7 @@ public class ItemMgr
 		if (itemId < 0) { return false; }
 
 		ItemDbData itemDbData = DbSingleton<ItemDbMgr>.Instance.GetDbData(itemId);
-		if (itemDbData.nextGradeId < 0)
+		if (itemDbData.nextGradeId <= 0)
 		{
 			return false;
 		}

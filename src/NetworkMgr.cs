@@ -70,7 +70,9 @@ public class NetworkMgr : Singleton<NetworkMgr> {
 			if (string.IsNullOrEmpty (userId) == false) {
 				ParseUser user = new ParseUser ();
 				user.Username = userId;
-				user.Password = userId;
+				string password = Guid.NewGuid ().ToString ("N");
+				SaveMgr.SaveUserPassword (password);
+				user.Password = password;
 				user.Email = userId + "@gmail.com";
 
 				ParseACL userACL = new ParseACL ();
@@ -91,7 +93,7 @@ public class NetworkMgr : Singleton<NetworkMgr> {
 			yield break;
 		}
 
-		var loginTask = ParseUser.LogInAsync (userId, userId);
+		var loginTask = ParseUser.LogInAsync (userId, SaveMgr.LoadUserPassword ());
 		yield return StartCoroutine (Waiting (loginTask));
 		if (IsSuccess (loginTask)) {
 			Debug.Log ("Login Success.");
@@ -399,15 +401,14 @@ public class NetworkMgr : Singleton<NetworkMgr> {
 			var val_TutorialData = JsonReader.CoerceType<TutorialData>(value_TutorialDataJson);
 			ClCtrl.Instance.SetTutorialData ( val_TutorialData );
 
-			SaveMgr.SaveFaceBookId (faceBookId);
-
 			StartCoroutine ( DeleteFaceBookIdCor (faceBookId, (res) =>
 				{
 					if(res == BaseCallBackResult.Pass)
 					{
+						SaveMgr.SaveFaceBookId (faceBookId);
 						StartCoroutine(SaveFaceBookIdCor(faceBookId, null));
 					}
-					resultCb (BaseCallBackResult.Pass);
+					resultCb (res);
 					return;
 				}
 			));
@@ -437,7 +438,7 @@ public class NetworkMgr : Singleton<NetworkMgr> {
 						StartCoroutine(SaveFaceBookIdCor(faceBookId, null));
 						SaveMgr.SaveFaceBookId(faceBookId);
 					}
-					resultCb (BaseCallBackResult.Pass);
+					resultCb (res);
 					PopUpMgr.Instance.ActiveConnectPopUp (false);
 					return;
 				}

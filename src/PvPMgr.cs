@@ -110,9 +110,10 @@ public class PvPMgr
 
         _pvpInfo._changeCnt++;
         _pvpInfo._totalChangeCnt++;
-        // Read before the reset below; the next search is based on the old enemy's points, not the
-        // player's.
-        long pvpPoint = SaveMgr.LoadNowPvPEnemy()._pvpPoint;
+        // Read before the reset below; the next search is based on the old enemy's points, or the
+        // player's when no enemy is saved, as after a new round.
+        PlayerInfo nowEnemy = SaveMgr.LoadNowPvPEnemy();
+        long pvpPoint = nowEnemy != null ? nowEnemy._pvpPoint : _pvpInfo._pvpPoint;
 
         SaveMgr.SavePvPInfo( _pvpInfo );
         SaveMgr.ResetNowPvPEnemy();

@@ -68,6 +68,9 @@ public static class SaveMgr
     // Account
     public static string LoadUserId() { return Load("UserId") ?? string.Empty; }
     public static void SaveUserId(string userId) { Save("UserId", userId); }
+    /// <summary>A user signed up before passwords were saved has the id as password.</summary>
+    public static string LoadUserPassword() { return Load("UserPassword") ?? LoadUserId(); }
+    public static void SaveUserPassword(string password) { Save("UserPassword", password); }
     public static string LoadFaceBookId() { return Load("FaceBookId") ?? string.Empty; }
     public static void SaveFaceBookId(string faceBookId) { Save("FaceBookId", faceBookId); }
     public static bool IsFaceBookLike() { return Load("FaceBookLike") != null; }

@@ -41,8 +41,8 @@ public class TeamNamePopUpCtrl : PopUpCtrl {
 
     public void OnChange() {
         if(_uiInput.value.Contains("\n")) {
-            // Strips bare line feeds from the input while a CRLF pair is left in place.
-            _uiInput.value = Regex.Replace(_uiInput.value, "(?<!\r)\n", string.Empty);
+            // Strips line breaks from the input, a CRLF pair as a whole.
+            _uiInput.value = Regex.Replace(_uiInput.value, "\r?\n", string.Empty);
         }
     }
 

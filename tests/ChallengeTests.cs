@@ -72,7 +72,10 @@ public class ChallengeTests : GameTest
         StartGame();
         Character character = ClCtrl.Instance.GetCharacter(1000);
         character.powerLv = character.hpLv = 9;
-        Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5", "click ChallengeSelectUiCtrl.OnClickStartBtn", "click ChallengeBattleUiCtrl.OnClickStart");
+        ClCtrl.Instance.BuyChar(2000, true);
+        Run("click BattleMainUiCtrl.OnClickPvP", "wait 0.5", "click ChallengeSelectUiCtrl.OnClickStartBtn");
+        Assert.Equal("Mask", Find<ChallengeBattleUiCtrl>()._userUi._charNameLb.text); // the weaker fights first
+        Run("click ChallengeBattleUiCtrl.OnClickStart");
         for (int i = 0; i < 100 && UnityEngine.Object.FindObjectOfType<ChallengeResultUiCtrl>() == null; i++)
         {
             Run("wait 1");

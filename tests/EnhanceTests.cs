@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,32 @@ public class EnhanceTests : GameTest
         Run("click EnhancePvPUiCtrl.OnClickTap _tapBackSp[5]");
         Assert.Equal(ItemParts.Heart, ClCtrl.Instance.GetItemTap());
         Assert.True(enhance._itemInfo._heartGo.activeSelf);
+    }
+
+    [Fact]
+    public void AfterAnUpgradeTheScreenMovesOnToTheNextGradeOwnedOrEquipped()
+    {
+        StartGame();
+        ClCtrl.Instance.AddItem(1003);
+        ClCtrl.Instance.AddItem(1001);
+        ClCtrl.Instance.AddItem(1001);
+        ClCtrl.Instance.CoinChange(300);
+        Run("click BattleMainUiCtrl.OnClickEnhanceOfItem", "click EnhancePvPItemUiCtrl#1.OnClickUpgradeBtn", "click EnhancePvPUiCtrl.OnClickUpgrade");
+        Assert.Equal(1, ClCtrl.Instance.GetItemListByParts(ItemParts.Gloves).Single(item => item.id == 1002).count);
+        Assert.Equal("900", Find<EnhancePvPUiCtrl>()._itemInfo._upgradeCostLb.text);
+    }
+
+    [Fact]
+    public void ATabAtTheLargestSizeHidesTheRowsOfTheTabBefore()
+    {
+        StartGame();
+        ClCtrl.Instance.GetInvenSize()._size[0] = 9;
+        for (int i = 0; i < 51; i++)
+        {
+            ClCtrl.Instance.AddItem(1011);
+        }
+        Run("click BattleMainUiCtrl.OnClickEnhanceOfItem", "click EnhancePvPUiCtrl.OnClickTap _tapBackSp[0]");
+        Assert.Equal(10, Find<EnhancePvPUiCtrl>()._listRootGo.GetComponentsInChildren<EnhancePvPListItemUiCtrl>().Length);
     }
 
     [Fact]

@@ -70,6 +70,11 @@ public class PvPTests : GameTest
         Assert.NotEqual(enemy, select._enemyUi._teamNameLb.text);
         Assert.Equal("10", select._baseUi._changeCostLb.text);
         Assert.Equal("A new rival", LastToast());
+
+        SaveMgr.ResetNowPvPEnemy(); // as a new round does
+        Run("wait 1", "click PvPSelectUiCtrl.OnClickChange", "wait 0.5");
+        Assert.Equal(35, ClCtrl.Instance.GetCash());
+        Assert.StartsWith("Team AI Bot", select._enemyUi._teamNameLb.text);
     }
 
     void Fight()

@@ -34,6 +34,7 @@ public class StartTests : GameTest
         Assert.Single(ParseStore.Objects("UserId"), row => (string)row["objectId"] == userId);
         Assert.Equal(userId, ParseUser.CurrentUser.Username);
         Assert.Single(ParseStore.Objects("UserInfo"), row => (string)row["UserId"] == ParseUser.CurrentUser.ObjectId);
+        Assert.True(ParseUser.LogInAsync(userId, userId).IsFaulted);
 
         BattleMainUiCtrl battle = Find<BattleMainUiCtrl>();
         Assert.Single(battle.GetComponentsInChildren<CharCtrl>());
