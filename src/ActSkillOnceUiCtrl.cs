@@ -49,7 +49,7 @@ public class ActSkillOnceUiCtrl : ActSkillItemUiCtrl {
     }
 
     public void OnClickSkill() {
-        LvEventMgr.ReqCharStatusEventArgs args = new LvEventMgr.ReqCharStatusEventArgs(ActSkillType.FirePunch);
+        LvEventMgr.ReqCharStatusEventArgs args = new LvEventMgr.ReqCharStatusEventArgs(_actSkillType);
         LvEventMgr.SendReqCharStatusEvent(args, new EventHandler(delegate (System.EventArgs resArgs) {
             LvEventMgr.ResCharStatusEventArgs eArgs = resArgs as LvEventMgr.ResCharStatusEventArgs;
             // Use is refused while the character is groggy; nothing changes in that case.
@@ -60,7 +60,7 @@ public class ActSkillOnceUiCtrl : ActSkillItemUiCtrl {
                 _remainTime = _skillWaitTime;
                 StatusChange(ActSkillStatus.ImpossibleToUse);
 				SoundMgr.Instance.PlaySound("CharSkillK");
-				ClCtrl.Instance.ActSkillUseCntUp(ActSkillType.FirePunch, 1);
+				ClCtrl.Instance.ActSkillUseCntUp(_actSkillType, 1);
 			}
         }));
     }

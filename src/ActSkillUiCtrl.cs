@@ -31,7 +31,7 @@ public class ActSkillUiCtrl : UiCtrl
         int posInfoIdx = -1;
         for (int i = 0; i < charList.Count; i++)
         {
-            var actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(charList[i].id);
+            var actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(DbSingleton<CharDbMgr>.Instance.GetDbData(charList[i].id).actSkillId);
 
             var isUsePossibleActSkill = ClCtrl.Instance.IsUsePossibleActSkill(actSkillDbData.SkillType);
 
@@ -48,7 +48,7 @@ public class ActSkillUiCtrl : UiCtrl
         int usePossibleSkillCnt = 0;
         for (int i = 0; i < charList.Count; i++)
         {
-            ActSkillDbData actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(charList[i].id);
+            ActSkillDbData actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(DbSingleton<CharDbMgr>.Instance.GetDbData(charList[i].id).actSkillId);
 
             Boolean isUsePossibleActSkill = ClCtrl.Instance.IsUsePossibleActSkill(actSkillDbData.SkillType);
 
@@ -66,9 +66,9 @@ public class ActSkillUiCtrl : UiCtrl
         {
             int actSkillId = SettingMgr.Instance._settingData._dataInfo._actSkillMadnessId;
             int actSkillLv = ClCtrl.Instance.GetMadnessSkillLv();
-            // MadnessMode takes the second to last slot; this assumes AutoPunch is also unlocked,
-            // or it would share a slot with the last character skill.
-            int posIdx = posInfoIdx - 1;
+            // MadnessMode takes the slot before AutoPunch, or the last slot while AutoPunch is
+            // locked.
+            int posIdx = ClCtrl.Instance.IsUsePossibleActSkill(ActSkillType.AutoPunch) ? posInfoIdx - 1 : posInfoIdx;
 
             CreateActSkillItem(actSkillId, actSkillLv, _posInfo[posInfoIdx]._itemPos[posIdx]);
         }
@@ -94,7 +94,7 @@ public class ActSkillUiCtrl : UiCtrl
         int posInfoIdx = -1;
         for (int i = 0; i < charList.Count; i++)
         {
-            var actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(charList[i].id);
+            var actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(DbSingleton<CharDbMgr>.Instance.GetDbData(charList[i].id).actSkillId);
 
             var isUsePossibleActSkill = ClCtrl.Instance.IsUsePossibleActSkill(actSkillDbData.SkillType);
 
@@ -116,7 +116,7 @@ public class ActSkillUiCtrl : UiCtrl
             // buttons whose skill is no longer unlocked stay where they were.
             ActSkillItemUiCtrl actSkillItemUiCtrl = GetActSkillItemCtrlById(charDbData.actSkillId);
 
-            ActSkillDbData actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(charList[i].id);
+            ActSkillDbData actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(charDbData.actSkillId);
 
             Boolean isUsePossibleActSkill = ClCtrl.Instance.IsUsePossibleActSkill(actSkillDbData.SkillType);
 
@@ -140,7 +140,7 @@ public class ActSkillUiCtrl : UiCtrl
         {
             int actSkillId = SettingMgr.Instance._settingData._dataInfo._actSkillMadnessId;
             int actSkillLv = ClCtrl.Instance.GetMadnessSkillLv();
-            int posIdx = posInfoIdx - 1;
+            int posIdx = ClCtrl.Instance.IsUsePossibleActSkill(ActSkillType.AutoPunch) ? posInfoIdx - 1 : posInfoIdx;
             
             ActSkillItemUiCtrl actSkillItemUiCtrl = GetActSkillItemCtrlById(actSkillId);
             if (actSkillItemUiCtrl == null)
@@ -210,7 +210,7 @@ public class ActSkillUiCtrl : UiCtrl
     {
         var dbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(actSkillId);
 
-        // ActiveCharge skills use the one time button; every other type uses the timed button.
+        // Fire Punch uses the one time button; every other type uses the timed button.
         if (dbData.SkillType == ActSkillType.FirePunch)
             return UiId.ActSkillOnceUi;
 

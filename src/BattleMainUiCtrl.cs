@@ -160,10 +160,10 @@ public class BattleMainUiCtrl : UiCtrl
     void CharLoad()
     {
         List<Character> charList = ClCtrl.Instance.GetCharList();
-        // The comparer never returns 1, so the sort result is not a strict ordering.
+        // Sorted by id.
         // _charHpSlider[i] pairs with the list index i, so the slider assignment follows this
         // order.
-        charList.Sort((left, right) => (left.id < right.id) ? -1 : 0);
+        charList.Sort((left, right) => left.id.CompareTo(right.id));
 
         for(int i = 0; i < charList.Count; i ++)
         {
@@ -291,7 +291,7 @@ public class BattleMainUiCtrl : UiCtrl
     public void HandleCharBuyEvent(System.EventArgs eventArgs)
     {
         List<Character> charList = ClCtrl.Instance.GetCharList();
-        charList.Sort((left, right) => (left.id < right.id) ? -1 : 0);
+        charList.Sort((left, right) => left.id.CompareTo(right.id));
 
         for(int i = 0; i < charList.Count; i ++)
         {
@@ -702,8 +702,11 @@ public class BattleMainUiCtrl : UiCtrl
                     PopUpMgr.Instance.SendToastMsg(CapDbMgr.GetCap("inven_full_warning_msg"), ToastStatus.Negative);
                     ClCtrl.Instance.CheckTutorial(TutorialConditionType.InvenFull);
                     // With a full inventory the box stays in _dropBoxList, so it can be tapped
-                    // again or auto-collected later.
+                    // again or auto-collected later; it moves to the end, so auto-collect goes on
+                    // to the boxes behind it.
                     ctrl.AnimChange(DropBoxItemAnim.ItemNotGet);
+                    _dropBoxList.Remove(ctrl);
+                    _dropBoxList.Add(ctrl);
                 }
             }
 
@@ -777,9 +780,9 @@ public class BattleMainUiCtrl : UiCtrl
         // 첫 보상박스에 오토가 적용되므로 보상박스가 없을 때 체크해줌
         if(_dropBoxList.Count == 0)
         {
-            // Passes _autoGetCoroutine without a null check, so this branch expects a coroutine to
-            // be running when the list empties.
-            StopCoroutine(_autoGetCoroutine);
+            // No coroutine runs yet when the last box goes before the drop has finished.
+            if (_autoGetCoroutine != null)
+                StopCoroutine(_autoGetCoroutine);
             _autoGetCoroutine = null;
         }
         else if(_autoGetCoroutine == null)

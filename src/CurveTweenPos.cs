@@ -41,7 +41,7 @@ public class CurveTweenPos : MonoBehaviour
         // Chooses a helper axis not parallel to the path, so the cross product below does not
         // vanish.
         Vector3 tweakDirVec =
-            Vector3.Dot(forward, Vector3.up) < 0.01f
+            Mathf.Abs(Vector3.Dot(forward, Vector3.up)) > 0.99f
             ? Vector3.forward
             : Vector3.up;
 

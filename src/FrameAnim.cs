@@ -18,6 +18,7 @@ public class FrameAnim : MonoBehaviour {
     public int _loopCnt;
 
     int _animIdx;
+    int _nowLoopCnt;
     bool _isAnim;
     bool _isWait;
     float _nowTime;
@@ -35,6 +36,7 @@ public class FrameAnim : MonoBehaviour {
     {
         transform.localPosition = startPos;
         _isAnim = true;
+        _nowLoopCnt = _loopCnt;
 
         NGUITools.SetActive( gameObject, true );
     }
@@ -85,12 +87,12 @@ public class FrameAnim : MonoBehaviour {
         {
             // With _isLoop it repeats forever; otherwise _loopCnt counts total passes, e.g. 3
             // plays three times.
-            if ( _isLoop || _loopCnt > 1 )
+            if ( _isLoop || _nowLoopCnt > 1 )
             {
                 _isWait = true;
                 _nowWaitTime = 0;
 
-                _loopCnt--;
+                _nowLoopCnt--;
             }
             else
             {

@@ -22,11 +22,15 @@ public class MoveCarCtrl : MonoBehaviour
     /// <summary>
     /// Restarts the drive loop, stopping any earlier one so two never run together.
     /// </summary>
+    void Awake()
+    {
+        // The rotation the car is placed with; each Play turns it from there.
+        _initRot = transform.localRotation;
+    }
+
     public void Init( bool isLight )
     {
         NGUITools.SetActive( _lightGo, isLight );
-
-        _initRot = transform.localRotation;
 
         if( _playCor != null )
         {

@@ -197,10 +197,9 @@ public class SandbagCtrl : MonoBehaviour
 
         if (_speechCoroutine == null)
         {
-            int randNum = Random.Range(0, 101);
-            // Roll covers 0..100 inclusive and passes when it is at or below the chance, so a
-            // chance of 0 still talks one time in 101.
-            if(randNum <= SettingMgr.Instance._settingData._battleInfo._sandbagTalkProb)
+            int randNum = Random.Range(0, 100);
+            // Roll covers 0..99 and passes below the chance, so the chance is a percent.
+            if(randNum < SettingMgr.Instance._settingData._battleInfo._sandbagTalkProb)
             {
                 SandbagDbData sandbagDbData = DbSingleton<SandbagDbMgr>.Instance.GetDbData(_nowId);
 

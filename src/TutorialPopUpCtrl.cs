@@ -52,7 +52,8 @@ public class TutorialPopUpCtrl : PopUpCtrl {
     }
 
     private void UpdateUi() {
-        // Called only with a non-empty queue; both callers check this first.
+        // Called only with a non-empty queue: NextCheck checks it, and AddList gets only the
+        // non-empty lists that TutorialMgr hands on.
         _nowId = _tutorialList.Dequeue();
         TutorialDbData dbData = DbSingleton<TutorialDbMgr>.Instance.GetDbData(_nowId);
         if(dbData.ActiveType != TutorialActiveType.None) {

@@ -113,11 +113,11 @@ public static class ViewFunc
         bool isBoomObj = IsContainChar(4000);
         bool isJellyObj = IsContainChar(5000);
 
-        // All three partners must be owned for the full lineup; otherwise Beat outranks Jelly,
-        // which outranks the K-only pairing.
+        // Beat and Jelly both owned give the full lineup, as they do for Beat and Jelly below;
+        // otherwise Beat outranks Jelly, which outranks the K-only pairing.
         if (charId == 1000)
         {
-            if(isKObj == true && isBeatObj == true && isJellyObj == true)
+            if(isBeatObj == true && isJellyObj == true)
             {
                 retType = CharPosType.K_BeatKJelly;
             }

@@ -29,6 +29,18 @@ public class CharacterTests : GameTest
     }
 
     [Fact]
+    public void TheLineupFollowsTheCharactersOwned()
+    {
+        StartGame();
+        ClCtrl.Instance.BuyChar(5000, true);
+        ClCtrl.Instance.BuyChar(3000, true);
+        BattleMainUiCtrl battle = Find<BattleMainUiCtrl>();
+        Assert.Equal("3000_Base", battle._mainUi._charHpSlider[1]._charIconSp.spriteName);
+        CharCtrl kay = battle._mainUi._userRoot.GetComponentsInChildren<CharCtrl>()[0];
+        Assert.Equal(battle._mainUi._charPosInfo[(int)CharPosType.K_BeatKJelly], kay.transform.localPosition);
+    }
+
+    [Fact]
     public void ShortOfCashOrClosingBuysNothing()
     {
         StartGame();

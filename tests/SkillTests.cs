@@ -69,6 +69,14 @@ public class SkillTests : GameTest
     }
 
     [Fact]
+    public void MadnessTakesItsOwnSlotWhileAutoPunchIsLocked()
+    {
+        CompleteTutorials(Enumerable.Range(1, 14).ToArray());
+        StartGame();
+        Assert.NotEqual(Find<ActSkillOnceUiCtrl>().transform.localPosition, Find<ActSkillSaveTimeUiCtrl>().transform.localPosition);
+    }
+
+    [Fact]
     public void MadnessIsBoughtWithCashOrWithAVideoAd()
     {
         CompleteTutorials(1, 14, 15);

@@ -197,6 +197,7 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
 
         public static float Sin(float f) { return (float)Math.Sin(f); }
+        public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float v) { return v < 0f ? 0f : (v > 1f ? 1f : v); }
     }
 
