@@ -19,15 +19,15 @@ public class MoveCarCtrl : MonoBehaviour
 
     bool _isPause;
 
-    /// <summary>
-    /// Restarts the drive loop, stopping any earlier one so two never run together.
-    /// </summary>
     void Awake()
     {
         // The rotation the car is placed with; each Play turns it from there.
         _initRot = transform.localRotation;
     }
 
+    /// <summary>
+    /// Restarts the drive loop, stopping any earlier one so two never run together.
+    /// </summary>
     public void Init( bool isLight )
     {
         NGUITools.SetActive( _lightGo, isLight );
