@@ -48,14 +48,13 @@ public class ActSkillUiCtrl : UiCtrl
         int usePossibleSkillCnt = 0;
         for (int i = 0; i < charList.Count; i++)
         {
-            ActSkillDbData actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(DbSingleton<CharDbMgr>.Instance.GetDbData(charList[i].id).actSkillId);
+            CharDbData charDbData = DbSingleton<CharDbMgr>.Instance.GetDbData(charList[i].id);
+            ActSkillDbData actSkillDbData = DbSingleton<ActSkillDbMgr>.Instance.GetDbData(charDbData.actSkillId);
 
             Boolean isUsePossibleActSkill = ClCtrl.Instance.IsUsePossibleActSkill(actSkillDbData.SkillType);
 
             if (isUsePossibleActSkill)
             {
-                CharDbData charDbData = DbSingleton<CharDbMgr>.Instance.GetDbData(charList[i].id);
-
                 CreateActSkillItem(charDbData.actSkillId, charList[i].actSkillLv, _posInfo[posInfoIdx]._itemPos[usePossibleSkillCnt]);
                 ++usePossibleSkillCnt;
             }
